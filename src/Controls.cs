@@ -122,7 +122,7 @@ public class Controls : MonoBehaviour
         float x = CustomControlsManager.instance.GetAxisHorizontal(team);
         float z = CustomControlsManager.instance.GetAxisVertical(team);
 
-        if (team == PlayerTeam.eTeam.HOME && isOppositeDay)
+        if (team == PlayerTeam.eTeam.TEAM_1 && isOppositeDay)
         {
             z = -z;
             x = -x;
@@ -296,9 +296,9 @@ public class Controls : MonoBehaviour
         {
             if(CustomControlsManager.instance.GetButtonUp(team, InputMap.eKeyboardAction.START) || CustomControlsManager.instance.GetButtonUp(team, InputMap.eGamepadAction.START))
             {
-                if(MainManager.gameMode == MainManager.eGameMode.SOLO)
+                if(MainManager.gameMode == MainManager.eGameMode.SINGLE)
                 {
-                    // In SOLO only P1 is marked unready. Resuming from SOLO calls ButtonContinue
+                    // In SINGLE only P1 is marked unready. Resuming from SINGLE calls ButtonContinue
                     // directly on any START press.
                     GameHudManager.instance.isP1Ready = false;
                     GameHudManager.instance.isP2Ready = true;
@@ -322,9 +322,9 @@ public class Controls : MonoBehaviour
         {
             if(CustomControlsManager.instance.GetButtonUp(team, InputMap.eKeyboardAction.START) || CustomControlsManager.instance.GetButtonUp(team, InputMap.eGamepadAction.START))
             {
-                if(MainManager.gameMode == MainManager.eGameMode.SOLO)
+                if(MainManager.gameMode == MainManager.eGameMode.SINGLE)
                 {
-                    if (team == PlayerTeam.eTeam.HOME)
+                    if (team == PlayerTeam.eTeam.TEAM_1)
                     {
                         GameHudManager.instance.isP1Ready = true;
                     }
@@ -336,7 +336,7 @@ public class Controls : MonoBehaviour
                 }
                 else if(MainManager.gameMode == MainManager.eGameMode.DOUBLE)
                 {
-                    if (team == PlayerTeam.eTeam.HOME)
+                    if (team == PlayerTeam.eTeam.TEAM_1)
                     {
                         GameHudManager.instance.isP1Ready = true;
                     }

@@ -206,7 +206,7 @@ public class FillUpResolution : MonoBehaviour {
 
         bool isFullScreen = false;
         VideoSettingsManager.eWindowMode mode = PlayerPrefs.GetWindowMode();
-        if (mode == VideoSettingsManager.eWindowMode.WINDOW) {
+        if (mode == VideoSettingsManager.eWindowMode.FULL_SCREEN) {
             isFullScreen = true;
         }
         Screen.SetResolution(prevRes.width, prevRes.height, isFullScreen);
@@ -224,7 +224,7 @@ public class FillUpResolution : MonoBehaviour {
         selectedResolution = res;
         bool isFullScreen = false;
         VideoSettingsManager.eWindowMode mode = PlayerPrefs.GetWindowMode();
-        if (mode == VideoSettingsManager.eWindowMode.WINDOW) {
+        if (mode == VideoSettingsManager.eWindowMode.FULL_SCREEN) {
             isFullScreen = true;
         }
         Debug.Log("PRESS RESOLUTION: " + idx+"_"+res+"    "+res.width+"_"+res.height);
@@ -246,7 +246,7 @@ public class FillUpResolution : MonoBehaviour {
     public void ButtonCancel() {
         bool isFullScreen = false;
         VideoSettingsManager.eWindowMode mode = PlayerPrefs.GetWindowMode();
-        if (mode == VideoSettingsManager.eWindowMode.WINDOW) {
+        if (mode == VideoSettingsManager.eWindowMode.FULL_SCREEN) {
             isFullScreen = true;
         }
         Resolution res = PlayerPrefs.GetResolution();

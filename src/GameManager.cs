@@ -94,7 +94,7 @@ public class GameManager : MonoBehaviour
         // last and overrides both.
         switch ( MainManager.gameMode )
         {
-            case MainManager.eGameMode.SOLO:
+            case MainManager.eGameMode.SINGLE:
                 controller1.isAutoControlled = false;
                 controller2.isAutoControlled = true;
                 break;
@@ -471,7 +471,7 @@ public class GameManager : MonoBehaviour
 
         // Only local modes pause here. A controller pop-up pauses play. While paused, the focused
         // pause button is remembered, or focus returns to the last one.
-        if ( MainManager.gameMode == MainManager.eGameMode.SOLO || MainManager.gameMode == MainManager.eGameMode.DOUBLE )
+        if ( MainManager.gameMode == MainManager.eGameMode.SINGLE || MainManager.gameMode == MainManager.eGameMode.DOUBLE )
         {
             if ( state == eState.PLAY )
             {

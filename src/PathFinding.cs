@@ -81,12 +81,12 @@ public class PathFinding : MonoBehaviour
             }
         }
 
-        // Each role and team mask leaves out exactly one layer. For example, a blue center drops
+        // Each role and team mask leaves out exactly one layer. For example, a TEAM_1 center drops
         // PLAYER_CENTER_NODES and any other center drops PLAYER_CENTER_NODES2.
         switch (owner.playerStats.type)
         {
             case PlayerStats.eType.CENTER:
-                if(owner.playerTeam.team == PlayerTeam.eTeam.BLUE)
+                if(owner.playerTeam.team == PlayerTeam.eTeam.TEAM_1)
                 {
                     nodeMask = LayerMask.GetMask("PLAYER_GOALIE_NODES", "PLAYER_GOALIE_NODES2", "PLAYER_CENTER_NODES2",
                     "PLAYER_WINGER_NODES", "PLAYER_WINGER_NODES2", "PLAYER_DEFENDER_NODES", "PLAYER_DEFENDER_NODES2");
@@ -98,7 +98,7 @@ public class PathFinding : MonoBehaviour
                 }
                 break;
             case PlayerStats.eType.DEFENSEMAN:
-                if (owner.playerTeam.team == PlayerTeam.eTeam.BLUE)
+                if (owner.playerTeam.team == PlayerTeam.eTeam.TEAM_1)
                 {
                     nodeMask = LayerMask.GetMask("PLAYER_GOALIE_NODES", "PLAYER_GOALIE_NODES2", "PLAYER_CENTER_NODES", 
                     "PLAYER_CENTER_NODES2", "PLAYER_WINGER_NODES",
@@ -115,7 +115,7 @@ public class PathFinding : MonoBehaviour
             case PlayerStats.eType.GOALIE:
                 break;
             case PlayerStats.eType.WINGER:
-                if (owner.playerTeam.team == PlayerTeam.eTeam.BLUE)
+                if (owner.playerTeam.team == PlayerTeam.eTeam.TEAM_1)
                 {
                     nodeMask = LayerMask.GetMask("PLAYER_GOALIE_NODES", "PLAYER_GOALIE_NODES2", "PLAYER_CENTER_NODES",
                         "PLAYER_CENTER_NODES2", "PLAYER_WINGER_NODES2", "PLAYER_DEFENDER_NODES", "PLAYER_DEFENDER_NODES2");

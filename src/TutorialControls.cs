@@ -178,8 +178,8 @@ public class TutorialControls : MonoBehaviour {
 				}
 			}
 
-			// Only team A flips both axes when isOppositeDay is set.
-			if (team == PlayerTeam.eTeam.A && isOppositeDay)
+			// Only TEAM_1 flips both axes when isOppositeDay is set.
+			if (team == PlayerTeam.eTeam.TEAM_1 && isOppositeDay)
 			{
 				vertical = -vertical;
 				horizontal = -horizontal;
@@ -410,7 +410,7 @@ public class TutorialControls : MonoBehaviour {
 				{
 					if (MainManager.gameMode == MainManager.eGameMode.SINGLE)
 					{
-						if (team == PlayerTeam.eTeam.A)
+						if (team == PlayerTeam.eTeam.TEAM_1)
 						{
 							GameHudManager.instance.isP1Ready = true;
 						}
@@ -422,7 +422,7 @@ public class TutorialControls : MonoBehaviour {
 					}
 					else if (MainManager.gameMode == MainManager.eGameMode.DOUBLE)
 					{
-						if (team == PlayerTeam.eTeam.A)
+						if (team == PlayerTeam.eTeam.TEAM_1)
 						{
 							GameHudManager.instance.isP1Ready = true;
 						}

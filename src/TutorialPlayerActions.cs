@@ -90,7 +90,7 @@ public class TutorialPlayerActions : MonoBehaviour
             // shared banner.
             if (MainManager.gameMode != MainManager.eGameMode.MULTIPLAYER)
             {
-                if (p_player.playerTeam.team == TutorialPlayerTeam.eTeam.HUMAN)
+                if (p_player.playerTeam.team == TutorialPlayerTeam.eTeam.TEAM_1)
                 {
                     GameHudManager.instance.systemFailP1.SetActive(true);
                 }
@@ -115,7 +115,7 @@ public class TutorialPlayerActions : MonoBehaviour
         {
             if (MainManager.gameMode != MainManager.eGameMode.MULTIPLAYER)
             {
-                if (p_player.playerTeam.team == TutorialPlayerTeam.eTeam.HUMAN)
+                if (p_player.playerTeam.team == TutorialPlayerTeam.eTeam.TEAM_1)
                 {
                     GameHudManager.instance.systemFailP1.SetActive(false);
                 }
