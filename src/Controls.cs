@@ -8,7 +8,7 @@ public class Controls : MonoBehaviour
     public Player currentPlayer;
 
     /// <summary>
-    /// True on the machine that is not the lobby owner in a multiplayer match. The HOME team's
+    /// True on the machine that is not the lobby owner in a multiplayer match. TEAM_1's
     /// movement axes and the horizontal aim axis are then negated.
     /// </summary>
     private bool isOppositeDay = false;
