@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Debug (log lines to standard output; warnings and errors prefixed)
 using System;
+using System.Collections.Generic;
 using StandIn;
 
 namespace UnityEngine
@@ -17,7 +18,20 @@ namespace UnityEngine
         public static void LogException(Exception exception)
         {
             string head = exception.GetType().Name + ": " + exception.Message;
-            Engine.Write("Error: " + head + Environment.NewLine + exception.StackTrace, true, head);
+            Engine.Write("Error: " + head + Environment.NewLine + Stack(exception.StackTrace), true, head);
+        }
+
+        /// <summary>The stack without the stand-in's own reflection frames.</summary>
+        static string Stack(string trace)
+        {
+            if (trace == null) return "";
+            List<string> lines = new List<string>();
+            foreach (string line in trace.Split('\n'))
+            {
+                if (line.Contains(" System.Reflection.") || line.Contains("InvokeStub_") || line.Contains(" StandIn.")) continue;
+                lines.Add(line.TrimEnd('\r'));
+            }
+            return string.Join(Environment.NewLine, lines);
         }
 
         public static void DrawLine(Vector3 start, Vector3 end) { }
