@@ -17,18 +17,7 @@ namespace UnityEngine
         /// <summary>The first enabled camera on an active object tagged "MainCamera", in creation order.</summary>
         public static Camera main
         {
-            get
-            {
-                foreach (GameObject go in World.LiveObjects())
-                {
-                    if (go.tag != "MainCamera") continue;
-                    foreach (Component c in go.m_Components)
-                    {
-                        if (c is Camera cam && cam.m_Enabled) return cam;
-                    }
-                }
-                return null;
-            }
+            get { return World.MainCamera(); }
         }
 
         /// <summary>Pixels from the bottom left; z is the distance in front of the camera.</summary>

@@ -11,6 +11,7 @@ namespace UnityEngine.SceneManagement
         static readonly List<KeyValuePair<string, Action>> s_Scenes = new List<KeyValuePair<string, Action>>();
         static Scene s_Active;
         static string s_Pending;
+        static bool s_Loading;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
@@ -19,6 +20,7 @@ namespace UnityEngine.SceneManagement
             s_Scenes.Clear();
             s_Active = default(Scene);
             s_Pending = null;
+            s_Loading = false;
             sceneLoaded = null;
         }
 
@@ -31,7 +33,8 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return s_Active; }
 
-        /// <summary>Loads at the end of the current frame; between frames (host or test) it loads at once.</summary>
+        /// <summary>Loads at the end of the current frame; between frames (host or test) it loads at once
+        /// (but a load asked for while another load runs waits for the end of the next frame).</summary>
         public static void LoadScene(string sceneName)
         {
             if (s_Scenes.FindIndex(p => p.Key == sceneName) < 0)
@@ -40,12 +43,19 @@ namespace UnityEngine.SceneManagement
                 return;
             }
             s_Pending = sceneName;
-            if (!Engine.s_InFrame && !World.s_Building) LoadPending();
+            if (!Engine.s_InFrame && !s_Loading) LoadPending();
         }
 
         internal static void LoadPending()
         {
-            if (s_Pending == null) return;
+            if (s_Pending == null || s_Loading) return;
+            s_Loading = true;
+            try { Load(); }
+            finally { s_Loading = false; }
+        }
+
+        static void Load()
+        {
             string sceneName = s_Pending;
             s_Pending = null;
             int index = s_Scenes.FindIndex(p => p.Key == sceneName);

@@ -146,7 +146,7 @@ namespace StandIn
             if (target == null || target.m_Dormant || !target.activeInHierarchy) return;
             foreach (Component c in target.m_Components.ToArray())
             {
-                if (c is MonoBehaviour && !c.m_Destroyed) Messages.Call(c, message, argument);
+                if (c is MonoBehaviour && !c.m_Destroyed) Messages.Call(c, message, argument, true);
             }
         }
 

@@ -352,9 +352,10 @@ namespace StandIn
 
         // ---- queries ----
 
+        /// <summary>Active and not a prefab (objects of a scene being built count).</summary>
         static bool IsActiveSceneObject(GameObject go)
         {
-            return !go.m_Destroyed && !go.m_Dormant && go.activeInHierarchy;
+            return !go.m_Destroyed && !go.m_Prefab && go.activeInHierarchy;
         }
 
         internal static Object[] FindActive(Type type, bool firstOnly)
@@ -383,6 +384,19 @@ namespace StandIn
             {
                 if (IsActiveSceneObject(go)) yield return go;
             }
+        }
+
+        internal static Camera MainCamera()
+        {
+            foreach (GameObject go in s_Live)
+            {
+                if (go.tag != "MainCamera" || !IsActiveSceneObject(go)) continue;
+                foreach (Component c in go.m_Components)
+                {
+                    if (c is Camera cam && cam.m_Enabled) return cam;
+                }
+            }
+            return null;
         }
 
         internal static GameObject FindByName(string name)
