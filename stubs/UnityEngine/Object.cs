@@ -49,7 +49,7 @@ namespace UnityEngine
 
         public override int GetHashCode() { return m_Id; }
 
-        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+        public override string ToString() { return m_Destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
         /// <summary>Destroyed at the end of the frame (a component is removed; a GameObject goes with its children).</summary>
         public static void Destroy(Object obj) { Destroy(obj, 0f); }

@@ -336,6 +336,7 @@ namespace StandIn
 
         static void Compact()
         {
+            s_All.RemoveAll(g => g.m_Destroyed);
             s_Live.RemoveAll(g => g.m_Destroyed);
             s_Behaviours.RemoveAll(b => b.m_Destroyed);
         }
