@@ -7,8 +7,8 @@ using UnityEngine.SceneManagement;
 namespace StandIn
 {
     /// <summary>
-    /// One frame (Step) runs: Starts; each due fixed step (FixedUpdate of all, PhysicsStep, WaitForFixedUpdate
-    /// coroutines); input edges; Update; yield-null and WaitForSeconds coroutines; LateUpdate; WaitForEndOfFrame
+    /// One frame (Step) runs: input edges; Starts; each due fixed step (FixedUpdate of all, PhysicsStep,
+    /// WaitForFixedUpdate coroutines); Update; yield-null and WaitForSeconds coroutines; LateUpdate; WaitForEndOfFrame
     /// coroutines; the Destroy queue; a pending scene load. Frames are 1/60 s of unscaled time.
     /// </summary>
     public static class Engine
@@ -84,6 +84,7 @@ namespace StandIn
             double scaled = Time.FrameSeconds * Time.s_TimeScale;
             Time.s_FrameTime += scaled;
             Time.s_DeltaTime = (float)scaled;
+            Input.BeginFrame();
             World.RunStarts();
 
             Time.s_Accumulator += scaled;
@@ -107,7 +108,6 @@ namespace StandIn
             }
             Time.s_DeltaTime = (float)scaled;
 
-            Input.BeginFrame();
             World.RunStarts();
             World.CallAll("Update");
             Scheduler.ResumeFrame();
