@@ -16,12 +16,12 @@ namespace XInputDotNetPure
         public ButtonState RightStick { get; }
 
         /// <summary>Every button not named is Released, e.g. new GamePadButtons(a: ButtonState.Pressed).</summary>
-        public GamePadButtons(ButtonState a = ButtonState.Released, ButtonState b = ButtonState.Released,
-            ButtonState x = ButtonState.Released, ButtonState y = ButtonState.Released,
-            ButtonState start = ButtonState.Released, ButtonState back = ButtonState.Released,
-            ButtonState guide = ButtonState.Released, ButtonState leftShoulder = ButtonState.Released,
-            ButtonState rightShoulder = ButtonState.Released, ButtonState leftStick = ButtonState.Released,
-            ButtonState rightStick = ButtonState.Released)
+        public GamePadButtons(ButtonState start = ButtonState.Released, ButtonState back = ButtonState.Released,
+            ButtonState leftStick = ButtonState.Released, ButtonState rightStick = ButtonState.Released,
+            ButtonState leftShoulder = ButtonState.Released, ButtonState rightShoulder = ButtonState.Released,
+            ButtonState guide = ButtonState.Released, ButtonState a = ButtonState.Released,
+            ButtonState b = ButtonState.Released, ButtonState x = ButtonState.Released,
+            ButtonState y = ButtonState.Released)
         {
             A = a;
             B = b;
