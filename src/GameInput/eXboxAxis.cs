@@ -1,0 +1,8 @@
+namespace GameInput
+{
+	public enum eXboxAxis
+	{
+		HORIZONTAL,
+		VERTICAL
+	}
+}
