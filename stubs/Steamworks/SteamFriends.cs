@@ -1,5 +1,4 @@
-// Stand-in for Steamworks.NET (online service): persona names and avatar handles. Offline, only the
-// signed-in user's own name is known.
+// Stand-in for Steamworks.NET (online service): persona names and avatar handles; offline only the signed-in user's own name is known.
 namespace Steamworks
 {
     public static class SteamFriends

@@ -1,5 +1,4 @@
-// Stand-in for Steamworks.NET (online service): the signed-in user, named by the environment variable
-// STEAM_STANDIN_USER (default "player1"); the id is a 64-bit FNV-1a hash of that name, never 0.
+// Stand-in for Steamworks.NET (online service): the signed-in user, named by STEAM_STANDIN_USER (default "player1"); its id is a 64-bit FNV-1a hash of the name, never 0.
 namespace Steamworks
 {
     public static class SteamUser

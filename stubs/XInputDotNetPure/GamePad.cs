@@ -1,5 +1,4 @@
-// Stand-in for XInputDotNetPure (gamepad library): GetState returns what the host or a test set with
-// SetState (default: connected, nothing pressed); SetVibration is kept so GetVibration can read it back.
+// Stand-in for XInputDotNetPure (gamepad library): GetState returns what SetState set (default: connected, nothing pressed); SetVibration is kept for GetVibration.
 using System.Collections.Generic;
 
 namespace XInputDotNetPure
