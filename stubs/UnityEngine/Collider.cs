@@ -1,10 +1,16 @@
-// Stand-in for the Unity engine: Collider, BoxCollider, SphereCollider, CapsuleCollider (shapes and world bounds)
+// Stand-in for the Unity engine: Collider, BoxCollider, SphereCollider, CapsuleCollider (shapes and world bounds; the physics step is StandIn.PhysicsWorld)
 namespace UnityEngine
 {
     public class Collider : Component
     {
         public bool enabled = true;
         public bool isTrigger;
+        public PhysicMaterial sharedMaterial;
+
+        public Collider() { StandIn.PhysicsWorld.Add(this); }
+
+        /// <summary>The engine hands out an own copy of the shared material here; this stand-in hands out the shared one.</summary>
+        public PhysicMaterial material { get { return sharedMaterial; } set { sharedMaterial = value; } }
 
         /// <summary>The Rigidbody on this object or its nearest parent.</summary>
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }

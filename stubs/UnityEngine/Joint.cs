@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Joint, SpringJoint (values only; the physics step applies them)
+// Stand-in for the Unity engine: Joint, SpringJoint (the physics step, StandIn.PhysicsWorld, applies them)
 namespace UnityEngine
 {
     [RequireComponent(typeof(Rigidbody))]
@@ -14,6 +14,12 @@ namespace UnityEngine
         public bool enablePreprocessing = true;
         public float massScale = 1f;
         public float connectedMassScale = 1f;
+
+        /// <summary>connectedAnchor was set from the anchor (autoConfigureConnectedAnchor) for this connected body.</summary>
+        internal bool m_Configured;
+        internal Rigidbody m_ConfiguredFor;
+
+        public Joint() { StandIn.PhysicsWorld.Add(this); }
     }
 
     public sealed class SpringJoint : Joint

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Rigidbody (values only; the physics step moves it), ForceMode, RigidbodyConstraints
+// Stand-in for the Unity engine: Rigidbody (the physics step, StandIn.PhysicsWorld, moves it), ForceMode, RigidbodyConstraints
 namespace UnityEngine
 {
     public enum ForceMode
@@ -38,6 +38,8 @@ namespace UnityEngine
         /// <summary>Force (per unit mass for Acceleration) gathered for the next physics step.</summary>
         internal Vector3 m_Force;
         internal Vector3 m_Acceleration;
+
+        public Rigidbody() { StandIn.PhysicsWorld.Add(this); }
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }

@@ -17,6 +17,12 @@ namespace StandIn
         static bool s_Quit;
         static readonly List<KeyCode> s_TapRelease = new List<KeyCode>();
 
+        static Engine()
+        {
+            Resetting += PhysicsWorld.Reset;
+            PhysicsStep += PhysicsWorld.Step;
+        }
+
         /// <summary>Raised first in Reset, so other stand-ins can clear their static state.</summary>
         public static event Action Resetting;
 
