@@ -210,6 +210,7 @@ public class FillUpResolution : MonoBehaviour {
             isFullScreen = true;
         }
         Screen.SetResolution(prevRes.width, prevRes.height, isFullScreen);
+        selectedResolution = prevRes;
         countdown.gameObject.SetActive(false);
         prevButton.Select();
         UpdatePos();

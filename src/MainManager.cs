@@ -190,6 +190,7 @@ public class MainManager : MonoBehaviour
 
             if (tmpTimer > 30) {
                 SceneLoadHandler.instance.LoadScene("demoloading");
+                yield break;
             }
 
 
@@ -286,6 +287,7 @@ public class MainManager : MonoBehaviour
     /// writes only player one to prefs. Any other value changes no devices but still loads pregame.
     /// </summary>
     public void ButtonSelectControls(int p_val) {
+        gameMode = eGameMode.SINGLE;
         if (p_val == 0) {
             Debug.Log("SET: KEYBORAD");
             CustomControlsManager.instance.deviceP1 = CustomControlsManager.eDevice.KEYBOARD;
@@ -360,6 +362,7 @@ public class MainManager : MonoBehaviour
     }
 
     public void ButtonTutorial() {
+        gameMode = eGameMode.SINGLE;
         SceneLoadHandler.instance.LoadScene("tutorial");
     }
 

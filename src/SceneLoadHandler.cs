@@ -34,8 +34,7 @@ public class SceneLoadHandler : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Requests made while a loading scene is showing are ignored; MainManager's idle timer, for
-	/// one, asks for "demoloading" on every fixed step until its scene is gone.
+	/// Requests made while a loading scene is showing are ignored.
 	/// </summary>
 	public void LoadScene(string p_name)
 	{
