@@ -263,16 +263,17 @@ public class PreGameManager : MonoBehaviour
 	/// <returns></returns>
 	IEnumerator ShowRandomCPUSelection()
 	{
-        // Random.Range on ints excludes the max, so the roll takes 0 to 19 steps of 0.08 s. The
+        // Random.Range on ints excludes the max, so the roll takes 1 to 19 steps of 0.08 s. The
         // first step only places the cursor on 6, or on 5 when player 1 holds 6. Later steps
         // advance by one, wrap at 21 and skip player 1's cell.
-        int random = Random.Range(0, 20);
+        int random = Random.Range(1, 20);
 
 		canSkipRandom = false;
 
         for (int i = 0; i < random; i++)
 		{
 			yield return new WaitForSeconds(0.08f);
+			if (hasSelectedP2) yield break;
 
 			if (!player2HighlightObj.activeSelf)
 			{
@@ -313,6 +314,7 @@ public class PreGameManager : MonoBehaviour
 
 		// Short pause so the final cell is visible before it is confirmed as player 2's pick.
 		yield return new WaitForSeconds(0.3f);
+		if (hasSelectedP2) yield break;
         isFromController = true;
         ButtonSelectTeam(PlayerTeam.eTeam.TEAM_2, player2Selected);
 	}
@@ -441,7 +443,7 @@ public class PreGameManager : MonoBehaviour
 				break;
 			}
 
-			if (!hasPlayed && Vector3.Distance(imgPlayer1Logo.localScale, dest) < timerToPlay)
+			if (!hasPlayed && Vector3.Distance(imgVs.localScale, dest) < timerToPlay)
 			{
 				SfxManager.instance.PlaySound(SfxManager.eSound.KNOCK_DOWN);
 
@@ -1260,6 +1262,7 @@ public class PreGameManager : MonoBehaviour
 						}
 
 						player2HighlightObj.SetActive(true);
+						txtPlayer2.text = "PLAYER 2";
 
 						UpdateHighlights(PlayerPrefs.ePlayer.PLAYER_TWO);
 					}
@@ -1284,6 +1287,7 @@ public class PreGameManager : MonoBehaviour
 						}
 
 						player2HighlightObj.SetActive(true);
+						txtPlayer2.text = "PLAYER 2";
 
 						UpdateHighlights(PlayerPrefs.ePlayer.PLAYER_TWO);
 					}
