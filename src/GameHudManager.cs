@@ -384,7 +384,7 @@ public class GameHudManager : MonoBehaviour {
 		while(true)
 		{
 			yield return null;
-			timer += Time.deltaTime;
+			timer += Time.unscaledDeltaTime;
 			imgPauseTimer.fillAmount = timer/PAUSE_TIME;
 			
 			if(timer > PAUSE_TIME)

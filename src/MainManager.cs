@@ -325,6 +325,7 @@ public class MainManager : MonoBehaviour
 
     void CanActivateSearch() {
         canSearch = true;
+        isSearching = false;
         btnOnlineDeactivateObj.SetActive(false);
         txtOnlineMatchButton.text = "ONLINE MATCH";
         SearchingManager.instance.gameObject.SetActive(false);

@@ -817,10 +817,12 @@ public class PreGameManagerMultiplayer : MonoBehaviour
         else
             rectTransform.anchoredPosition = new Vector2(3.0f, -3.0f);
 
-        // This runs once both players are locked in. The intro starts, the countdown stops, and
-        // its display drains to 0.
+        // This runs once both players are locked in. The picks are handed to the match, which
+        // reads PreGameManager's; the intro starts, the countdown stops, and its display drains to 0.
         if (hasSelectedP1 && hasSelectedP2)
         {
+            PreGameManager.player1Selected = player1Selected;
+            PreGameManager.player2Selected = player2Selected;
             StartCoroutine(ZoomInToPlayersAndTransitionToGame());
             StopCoroutine("TickTimer");
             StartCoroutine(DepleteTimer());

@@ -64,8 +64,8 @@ public static class MainScene
         GameObject content = Build.Ui("MatchFoundContent", panel.transform);
         Build.Tmp("TxtMatchFound", content.transform, "MATCH FOUND");
         GameObject buttons = Build.Ui("MatchFoundButtons", content.transform);
-        Build.Button("ButtonAcceptMatch", buttons.transform, "ACCEPT");
-        Build.Button("ButtonDeclineMatch", buttons.transform, "DECLINE");
+        Build.Button("ButtonAcceptMatch", buttons.transform, "ACCEPT", () => LobbyManager.instance.AcceptMatch());
+        Build.Button("ButtonDeclineMatch", buttons.transform, "DECLINE", () => LobbyManager.instance.DeclineMatch());
         Build.Tmp("TxtWaitingOpponent", content.transform, "WAITING FOR OPPONENT...");
         Build.Tmp("TxtOpponentDeclined", content.transform, "OPPONENT DECLINED");
 

@@ -53,7 +53,7 @@ public static class PregameScene
         Build.EventSystem(null);
     }
 
-    static LoadPlayerJersey Jersey(string p_name, float p_x, string p_player)
+    public static LoadPlayerJersey Jersey(string p_name, float p_x, string p_player)
     {
         LoadPlayerJersey jersey = Build.Obj(p_name, null, new Vector3(p_x, 2.5f, 0)).AddComponent<LoadPlayerJersey>();
         jersey.chestMaterial = Resources.Load<Material>("materials/jersey/" + p_player + "chest");

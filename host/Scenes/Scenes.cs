@@ -9,6 +9,7 @@ public static class Scenes
     {
         Engine.RegisterScene("main", MainScene.Create);
         Engine.RegisterScene("pregame", PregameScene.Create);
+        Engine.RegisterScene("pregamemultiplayer", OnlinePregameScene.Create);
         Engine.RegisterScene("gameloading", LoadingScene.Create);
         Engine.RegisterScene("demoloading", LoadingScene.Create);
         Engine.RegisterScene("game", MatchScene.Create);

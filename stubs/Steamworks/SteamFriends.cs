@@ -1,4 +1,4 @@
-// Stand-in for Steamworks.NET (online service): persona names and avatar handles; offline only the signed-in user's own name is known.
+// Stand-in for Steamworks.NET (online service): persona names (the user names, other users' as published in the shared folder by their SteamAPI.Init) and avatar handles.
 namespace Steamworks
 {
     public static class SteamFriends
@@ -16,7 +16,8 @@ namespace Steamworks
             {
                 return name;
             }
-            return steamIDFriend.ToString();
+            string file = System.IO.Path.Combine(Service.Dir("users"), steamIDFriend.m_SteamID + ".txt");
+            return System.IO.File.Exists(file) ? System.IO.File.ReadAllText(file) : steamIDFriend.ToString();
         }
 
         /// <summary>A stable handle per user (the low 31 bits of the id, at least 1).</summary>
