@@ -199,6 +199,8 @@ public class OnlineTests : GameTest
     public override void Dispose()
     {
         string awayLog = away == null ? "" : away.Stop();
+        Env("STEAM_STANDIN_DIR", null);
+        Env("STEAM_STANDIN_USER", null);
         try { Directory.Delete(steamDir, true); } catch (DirectoryNotFoundException) { }
         base.Dispose();
         Assert.DoesNotContain("Error: ", awayLog);
