@@ -110,9 +110,8 @@ public class Controls : MonoBehaviour
 
     public void MovePlayer(Player p_player, Vector3 p_dir)
     {
-        // Scaling uses currentPlayer's speed stat and this component's sprint factor, whichever
-        // player is passed.
-        p_player.body.velocity += (p_dir * Time.deltaTime * MOVE_SPEED * 1f * currentSprint * currentPlayer.playerStats.speed);
+        // Scaling uses the moved player's speed stat and this component's sprint factor.
+        p_player.body.velocity += (p_dir * Time.deltaTime * MOVE_SPEED * 1f * currentSprint * p_player.playerStats.speed);
 
         p_player.moveDirection = p_dir;
     }
@@ -349,7 +348,7 @@ public class Controls : MonoBehaviour
                     // only its own team.
                     if(GameHudManager.instance.isP1Ready && GameHudManager.instance.isP2Ready)
                     {
-                        GameHudManager.instance.Unpause();
+                        GameHudManager.instance.ButtonContinue();
                     }
                 }
                 else if(MainManager.gameMode == MainManager.eGameMode.MULTIPLAYER)

@@ -166,7 +166,7 @@ public class GameHudManager : MonoBehaviour {
 			GameNetworkingManager.instance.AddListnerToCommands(CommandListener);
 
 		// Kept so the pause menu's first button can be reselected later.
-		btnPrev = pauseSoloHolder.GetComponentInChildren<Button>();
+		btnPrev = pauseSoloHolder.GetComponentInChildren<Button>(true);
 	}
 #endregion
 
@@ -186,6 +186,10 @@ public class GameHudManager : MonoBehaviour {
 
 	void Update()
 	{
+		// The skater panel follows each team's controlled skater.
+		ChangePlayer(GameManager.instance.controller1.currentPlayer, PlayerTeam.eTeam.TEAM_1);
+		ChangePlayer(GameManager.instance.controller2.currentPlayer, PlayerTeam.eTeam.TEAM_2);
+
 		if (isShowingInstantReplay)
 		{
 			if (!isP1Ready)
@@ -627,6 +631,7 @@ public class GameHudManager : MonoBehaviour {
 	public void ButtonDoneBenchmark()
 	{
 		SfxManager.instance.PlaySound(SfxManager.eSound.BUTTON_POSITIVE);
+		GameManager.gamePeriodTime = 0;
 		SceneLoadHandler.instance.LoadScene("main");
 	}
 }

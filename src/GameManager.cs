@@ -460,10 +460,11 @@ public class GameManager : MonoBehaviour
         if(controller1.isAutoControlled && controller2.isAutoControlled)
         {
             // Any key leaves demo play and puts DemoManager.s_previousDifficulty back in place of
-            // the EXTREME set in Start.
+            // the EXTREME set in Start, and the default period length in place of 99999.
             if(Input.anyKeyDown)
             {
                 AIDifficulty.difficulty = DemoManager.s_previousDifficulty;
+                gamePeriodTime = 0;
                 SceneLoadHandler.instance.LoadScene("main");
                 return;
             }

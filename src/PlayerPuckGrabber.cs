@@ -108,7 +108,7 @@ public class PlayerPuckGrabber : MonoBehaviour
                             {
                                 SfxManager.instance.PlaySound(SfxManager.eSound.HIT_METAL, PuckAI.instance.body.position);
                                 PuckAI.instance.prevOwner.playerActions.ShootKnockOutPlayer(player);
-                                PuckAI.instance.body.velocity = (PuckAI.instance.body.position - player.body.position - player.goal.transform.position).normalized * PUCK_BACK_PUCK_FORCE;
+                                PuckAI.instance.body.velocity = (PuckAI.instance.body.position - player.body.position).normalized * PUCK_BACK_PUCK_FORCE;
                                 PuckAI.instance.isShooting = false;
                                 PuckAI.instance.shootEffectObj.SetActive(false);
                                 PuckAI.instance.chargeEffectObj.SetActive(false);

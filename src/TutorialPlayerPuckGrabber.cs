@@ -69,7 +69,7 @@ public class TutorialPlayerPuckGrabber : MonoBehaviour {
 									SfxManager.instance.PlaySound( SfxManager.eSound.HIT_METAL, TutorialPuckAI.instance.body.position );
 									TutorialPuckAI.instance.prevOwner.playerActions.ShootKnockOutPlayer( player );
 									// The bounced puck leaves at a fixed speed of 10.
-									TutorialPuckAI.instance.body.velocity=( TutorialPuckAI.instance.body.position - player.body.position - player.goal.transform.position ).normalized * PUCK_BACK_PUCK_FORCE;
+									TutorialPuckAI.instance.body.velocity=( TutorialPuckAI.instance.body.position - player.body.position ).normalized * PUCK_BACK_PUCK_FORCE;
 									TutorialPuckAI.instance.isShooting = false;
 									TutorialPuckAI.instance.shootEffectObj.SetActive( false );
 									TutorialPuckAI.instance.chargeEffectObj.SetActive( false );
