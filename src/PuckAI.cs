@@ -236,22 +236,11 @@ public class PuckAI : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// The shot flies exactly at the aim spot, as in the tutorial twin, whose random scatter by distance
+	/// is computed but never used; it is not copied here.
+	/// </summary>
 	public void PushToTarget ( Transform p_target, Player p_player ) {
-		float dist = Vector3.Distance( p_target.position, body.position );
-		Vector3 tempPos = p_target.position;
-		int rightOrLeft = UnityEngine.Random.Range( 0, 2 ) == 0 ? 1 : -1;
-		
-		if ( dist > 45 ) {
-			tempPos.x += ( 3f + UnityEngine.Random.Range( 0f, 2f ) ) * rightOrLeft;
-			tempPos.y += UnityEngine.Random.Range(-0.6f,0.6f);
-		} else if ( dist > 30 ) {
-			tempPos.x += ( 2f + UnityEngine.Random.Range( 0f, 2f ) )* rightOrLeft;
-			tempPos.y += UnityEngine.Random.Range(-0.3f,0.3f);
-		} else if ( dist > 15 ) {
-			tempPos.x += ( 1f + UnityEngine.Random.Range( 0f, 2f ) )* rightOrLeft;
-			tempPos.y += UnityEngine.Random.Range(-0.15f,0.15f);
-		}
-
 		// Speed is SHOOT_FORCE times power, plus at most 1 from the shooter's direction of motion.
 		// A defenseman with power 0.8 shoots at 64.
 		Vector3 distToPoint = ( p_target.position - body.position ).normalized * SHOOT_FORCE * p_player.playerStats.power + p_player.body.velocity.normalized;
