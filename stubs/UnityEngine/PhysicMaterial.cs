@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: PhysicMaterial (bounciness is used by the physics step; friction is kept as data)
+// Stand-in for the Unity engine: PhysicMaterial (bounciness and dynamic friction are used by the physics step; static friction is kept as data)
 namespace UnityEngine
 {
     public class PhysicMaterial : Object

@@ -10,7 +10,7 @@ namespace StandIn
     /// (solved implicitly, so stiff springs stay stable); frozen axes; positions move by velocity. Then
     /// non-trigger colliders whose world bounds (axis-aligned boxes) overlap are pushed apart along one axis,
     /// with restitution; trigger overlaps are found; OnTrigger* then OnCollision* messages go out.
-    /// No rotation dynamics, no friction, no sleeping, no continuous collision detection.
+    /// Dynamic friction at contacts; no rotation dynamics, no sleeping, no continuous collision detection.
     /// </summary>
     internal static class PhysicsWorld
     {
@@ -285,7 +285,8 @@ namespace StandIn
         /// Touching or overlapping boxes are a contact. Overlapping ones are pushed apart along the axis on which
         /// they were apart before this step's move (the least deep of those; else the least deep of all),
         /// split by inverse mass, and lose the approaching speed along it, with restitution above the bounce
-        /// threshold (bounciness of the two materials averaged).
+        /// threshold (bounciness of the two materials averaged); the sliding speed across it drops by at most
+        /// the dynamic friction (of the two materials averaged) times that impulse, as PhysX's Coulomb friction.
         /// </summary>
         static bool Contact(Shape sa, Shape sb, out Vector3 relative)
         {
@@ -327,13 +328,24 @@ namespace StandIn
             {
                 float e = -vn > Physics.bounceThreshold ? (Bounciness(sa.col) + Bounciness(sb.col)) * 0.5f : 0f;
                 float j = -(1f + e) * vn / (wa + wb);
-                if (wa > 0f) sa.rb.velocity = va + n * (j * wa);
-                if (wb > 0f) sb.rb.velocity = vb - n * (j * wb);
+                if (wa > 0f) sa.rb.velocity = va = va + n * (j * wa);
+                if (wb > 0f) sb.rb.velocity = vb = vb - n * (j * wb);
+                Vector3 slide = (va - vb) - n * Vector3.Dot(va - vb, n);
+                float speed = slide.magnitude;
+                if (speed > 1e-6f)
+                {
+                    float jt = Mathf.Min((Friction(sa.col) + Friction(sb.col)) * 0.5f * j, speed / (wa + wb));
+                    if (wa > 0f) sa.rb.velocity = va - slide * (jt * wa / speed);
+                    if (wb > 0f) sb.rb.velocity = vb + slide * (jt * wb / speed);
+                }
             }
             return true;
         }
 
         static float Bounciness(Collider c) { return c.sharedMaterial != null ? c.sharedMaterial.bounciness : 0f; }
+
+        /// <summary>Without a material, the engine's default one (dynamic friction 0.6).</summary>
+        static float Friction(Collider c) { return c.sharedMaterial != null ? c.sharedMaterial.dynamicFriction : 0.6f; }
 
         /// <summary>Moves a body and the boxes of its colliders.</summary>
         static void Shift(Rigidbody rb, Vector3 delta)
