@@ -11,7 +11,8 @@ public static class MatchPrefabs
 {
     /// <summary>
     /// A player: Player and its scripts on the root; the Rigidbody body on the child named "controller"
-    /// (pivot at ice level, no gravity, turned only through its visual pivot "Model", the rotate target);
+    /// (pivot at ice level, standing on the ice, turned only through its visual pivot "Model", the rotate
+    /// target);
     /// the grabber trigger at the puck holder in front of the stick; four avoidance nodes around the body;
     /// the hands beside the body on their springs, each with its visual as child 0. Skaters also get the
     /// highlight ring, the fight hands (children of the hands, so they follow them between fights) and
@@ -44,14 +45,14 @@ public static class MatchPrefabs
 
         GameObject controller = Build.Obj("controller", root.transform);
         Rigidbody body = controller.AddComponent<Rigidbody>();
-        body.useGravity = false;
-        // The faceoff glide (7.5 u/s) ends near the slot 4.5 units away (MATCH.md §6.2); goalies hold still.
-        body.drag = p_isSkater ? 1.67f : 3f;
-        body.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionY;
+        body.constraints = RigidbodyConstraints.FreezeRotation;
         CapsuleCollider capsule = controller.AddComponent<CapsuleCollider>();
         capsule.radius = 0.7f;
         capsule.height = 2.4f;
         capsule.center = new Vector3(0, 1.2f, 0);
+        // Skates on the ice rub at 0.6 (the materials averaged): the faceoff glide of 7.5 u/s stops after
+        // about 4.5 units, near the slot (MATCH.md §6.2), while skating still reaches the speed caps.
+        capsule.sharedMaterial = new PhysicMaterial("Skates") { dynamicFriction = 1f, staticFriction = 1f };
         player.body = body;
 
         Transform model = Build.Obj("Model", controller.transform).transform;
@@ -81,8 +82,8 @@ public static class MatchPrefabs
             player.avoidanceNodes.Add(node.transform);
         }
 
-        player.leftHand = Hand("HandLeft", root.transform, model, new Vector3(-0.7f, 1.0f, 0.8f), player, true, headHands);
-        player.rightHand = Hand("HandRight", root.transform, model, new Vector3(0.7f, 1.0f, 0.8f), player, false, headHands);
+        player.leftHand = Hand("HandLeft", root.transform, model, new Vector3(-1.0f, 1.0f, 0.8f), player, true, headHands);
+        player.rightHand = Hand("HandRight", root.transform, model, new Vector3(1.0f, 1.0f, 0.8f), player, false, headHands);
         materials.handLeftRenderer = player.leftHand.transform.GetChild(0).GetComponent<Renderer>();
         materials.handRightRenderer = player.rightHand.transform.GetChild(0).GetComponent<Renderer>();
 
@@ -124,7 +125,7 @@ public static class MatchPrefabs
         GameObject obj = Build.Obj(p_name, p_root, p_rest);
         Mesh(p_name + "Mesh", obj.transform, Vector3.zero, p_material);
         Rigidbody body = obj.AddComponent<Rigidbody>();
-        body.mass = 0.1f;
+        body.mass = 0.01f;
         body.useGravity = false;
         body.constraints = RigidbodyConstraints.FreezeRotation;
         obj.AddComponent<SphereCollider>().radius = 0.25f;

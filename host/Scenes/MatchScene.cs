@@ -14,6 +14,11 @@ public static class MatchScene
     public static void Create()
     {
         Persistent.EnsureBuilt();
+        // The project's collision matrix: the avoidance nodes only answer casts.
+        for (int layer = 0; layer < 32; layer++)
+        {
+            Physics.IgnoreLayerCollision(LayerMask.NameToLayer("NODES"), layer);
+        }
         // LoadPlayers is made first so that its Start spawns the players before InstantReplayManager.Start
         // takes its targets (MATCH.md §7 S7), and GameManager before the HUD so that GameManager.Start sets
         // the demo's period length before GameHudManager.Start reads it.
@@ -93,27 +98,30 @@ public static class MatchScene
     /// <summary>
     /// A static box collider on a named layer.
     /// </summary>
-    static BoxCollider Solid(string p_name, Transform p_parent, Vector3 p_localPosition, Vector3 p_size, string p_layer)
+    static BoxCollider Solid(string p_name, Transform p_parent, Vector3 p_localPosition, Vector3 p_size, string p_layer, PhysicMaterial p_material = null)
     {
         GameObject obj = Build.Obj(p_name, p_parent, p_localPosition);
         obj.layer = LayerMask.NameToLayer(p_layer);
         BoxCollider box = obj.AddComponent<BoxCollider>();
         box.size = p_size;
+        box.sharedMaterial = p_material;
         return box;
     }
 
     /// <summary>
-    /// The ice (x 0..40, z ±42.93, top at y 0) and the boards around it, thick enough that a shot
-    /// cannot pass through them in one step.
+    /// The ice (x 0..40, z ±42.93, top at y 0) and the boards around it, springy, and thick enough that
+    /// a shot cannot pass through them in one step.
     /// </summary>
     static void BuildRink()
     {
         Transform rink = Build.Obj("Rink").transform;
-        Solid("Floor", rink, new Vector3(20, -1, 0), new Vector3(60, 2, 110), "FLOOR");
-        Solid("BoardsLeft", rink, new Vector3(-2, 2, 0), new Vector3(4, 4, 94), "WALLS");
-        Solid("BoardsRight", rink, new Vector3(42, 2, 0), new Vector3(4, 4, 94), "WALLS");
-        Solid("BoardsFar", rink, new Vector3(20, 2, 44.93f), new Vector3(48, 4, 4), "WALLS");
-        Solid("BoardsNear", rink, new Vector3(20, 2, -44.93f), new Vector3(48, 4, 4), "WALLS");
+        PhysicMaterial boards = new PhysicMaterial("Boards") { bounciness = 0.5f };
+        PhysicMaterial ice = new PhysicMaterial("Ice") { dynamicFriction = 0.2f, staticFriction = 0.2f };
+        Solid("Floor", rink, new Vector3(20, -1, 0), new Vector3(60, 2, 110), "FLOOR", ice);
+        Solid("BoardsLeft", rink, new Vector3(-2, 2, 0), new Vector3(4, 4, 94), "WALLS", boards);
+        Solid("BoardsRight", rink, new Vector3(42, 2, 0), new Vector3(4, 4, 94), "WALLS", boards);
+        Solid("BoardsFar", rink, new Vector3(20, 2, 44.93f), new Vector3(48, 4, 4), "WALLS", boards);
+        Solid("BoardsNear", rink, new Vector3(20, 2, -44.93f), new Vector3(48, 4, 4), "WALLS", boards);
         Build.Obj("InnerWalls", rink).AddComponent<FlipInnerWalls>();
         GameObject indicator = Build.Obj("ScoreIndicator", rink, new Vector3(20, 10, 0));
         indicator.transform.eulerAngles = new Vector3(0, 180, 0);
@@ -196,6 +204,7 @@ public static class MatchScene
         BoxCollider box = obj.AddComponent<BoxCollider>();
         box.size = new Vector3(0.6f, 0.2f, 0.6f);
         box.center = new Vector3(0, 0.1f, 0);
+        box.sharedMaterial = new PhysicMaterial("Puck") { dynamicFriction = 0, staticFriction = 0 };
         obj.AddComponent<ResetPuckIfStuck>();
         PuckAI puck = obj.AddComponent<PuckAI>();
         puck.body = body;
