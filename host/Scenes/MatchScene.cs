@@ -191,8 +191,8 @@ public static class MatchScene
     }
 
     /// <summary>
-    /// The puck at centre ice (its start is the faceoff spot): a flat box with its pivot on the ice, on
-    /// layer PUCK, held flat until the first shot frees its height, with its effects as children.
+    /// The puck at centre ice (its start is the faceoff spot): a light flat box with its pivot on the ice,
+    /// on layer PUCK, held flat until the first shot frees its height, with its effects as children.
     /// </summary>
     static PuckAI BuildPuck()
     {
@@ -200,6 +200,8 @@ public static class MatchScene
         obj.transform.position = new Vector3(20, 0, 0);
         obj.layer = LayerMask.NameToLayer("PUCK");
         Rigidbody body = obj.AddComponent<Rigidbody>();
+        // Light beside a skater (mass 1), so that the puck on its spring does not hold the carrier back.
+        body.mass = 0.1f;
         body.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionY;
         BoxCollider box = obj.AddComponent<BoxCollider>();
         box.size = new Vector3(0.6f, 0.2f, 0.6f);
