@@ -173,6 +173,79 @@ public class OnlineTests : GameTest
         Assert.Equal("AFRO POLAR BEARS", Away.Text("TxtTeam1"));
     }
 
+    /// <summary>
+    /// Both copies pick (home the cell right of its start) and load the match; the ready prompts show.
+    /// </summary>
+    void ToMatch(bool p_homeFirst)
+    {
+        Meet(p_homeFirst);
+        Accept();
+        Both(2.2f);
+        Away.Run("press Z", "release Z");
+        Run("press Z", "release Z");
+        Both(12);
+        Assert.Equal("game", Scene());
+        Assert.Contains("PRESS ANY BUTTON WHEN READY", Away.Run("show"));
+    }
+
+    static GameNetworkObjectStats Synced(int p_id)
+    {
+        return UnityEngine.Object.FindObjectsOfType<GameNetworkObjectStats>().Single(s => s.id == p_id);
+    }
+
+    [Fact]
+    public void TheMatchIsPlayedOnBothCopiesWithTheOthersSkatersMovedByTheirMessages()
+    {
+        ToMatch(true);
+        Assert.Equal(MainManager.eGameMode.MULTIPLAYER, MainManager.gameMode);
+        Assert.False(GameManager.instance.controller1.isAutoControlled);
+        Run("tap Z");
+        Both(0.5f);
+        Assert.Equal(GameManager.eState.INTRO, GameManager.instance.state);
+        Away.Run("tap Z");
+        Both(4);
+        Assert.Equal(GameManager.eState.PLAY, GameManager.instance.state);
+        Assert.DoesNotContain("PRESS ANY BUTTON WHEN READY", Away.Run("show"));
+
+        // The guest's center (its own id 6) is this copy's TEAM_2 center; its right arrow is our -x.
+        Transform theirCenter = Synced(6).transform;
+        Assert.Equal("PLAYER: TEAM_2_CENTER ", theirCenter.root.name);
+        float x = theirCenter.position.x;
+        Away.Run("press RightArrow");
+        Both(1);
+        Away.Run("release RightArrow");
+        Both(0.3f);
+        Assert.True(theirCenter.position.x < x - 2, x + " -> " + theirCenter.position.x);
+
+        // START pauses this copy; the pause can be left once its timer has run (in unscaled time).
+        Run("tap Escape");
+        Assert.Equal(GameManager.eState.PAUSE, GameManager.instance.state);
+        Run("wait 61", "tap Escape", "wait 5");
+        Assert.Equal(GameManager.eState.PLAY, GameManager.instance.state);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void TheGuestNumbersItsOwnSkatersAsTheOwnersTeam2AndSeesTheRinkTurned()
+    {
+        ToMatch(false);
+        GameNetworkObjectStats[] synced = UnityEngine.Object.FindObjectsOfType<GameNetworkObjectStats>();
+        Assert.Equal(Enumerable.Range(0, 13), synced.Select(s => s.id).OrderBy(i => i));
+        foreach (GameNetworkObjectStats s in synced.Where(s => s.id < 12))
+        {
+            PlayerTeam.eTeam team = s.transform.root.GetComponent<Player>().playerTeam.team;
+            Assert.Equal(s.id >= 6 ? PlayerTeam.eTeam.TEAM_1 : PlayerTeam.eTeam.TEAM_2, team);
+            Assert.Equal(s.id >= 6, s.isOurs);
+        }
+        Assert.False(Synced(12).isOurs);
+        Assert.Same(PuckAI.instance.body.gameObject, Synced(12).gameObject);
+
+        Run("tap Z");
+        Away.Run("tap Z");
+        Both(0.5f);
+        Assert.Equal(180f, Camera.main.transform.eulerAngles.y, 3);
+    }
+
     public class Probe : MonoBehaviour
     {
         public int calls;
