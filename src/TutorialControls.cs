@@ -110,6 +110,8 @@ public class TutorialControls : MonoBehaviour {
 		/// </summary>
 		private void FixedUpdate()
         {
+			if (!currentPlayer.canInteract) return;
+
 			float multiplier = 1; 
 			if (currentPlayer.isHoldingPuck)
 			{

@@ -8,6 +8,7 @@ public class TutorialGameManager : MonoBehaviour
 	
 	public GameObject puckHolderEffect;
 	public GameObject shootEffect;
+	public GameObject knockdownEffect;
 
 	public GameObject passPuckEffectObj;
 

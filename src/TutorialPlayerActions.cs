@@ -77,14 +77,14 @@ public class TutorialPlayerActions : MonoBehaviour
 
     private IEnumerator DisablePlayerControls(TutorialPlayer p_player, float p_time)
     {
-        GameObject go = Instantiate(GameManager.instance.knockdownEffect);
+        GameObject go = Instantiate(TutorialGameManager.instance.knockdownEffect);
         go.transform.position = p_player.body.position;
 
         bool isShowingSystemFail = false;
 
-        // The banner shows only for the player its controls currently drive. The flag makes the
-        // hide match the show even if control switches during the wait.
-        if (p_player.controls.currentPlayer == p_player)
+        // The banner shows only for the player its controls currently drive, and only where a match
+        // HUD exists. The flag makes the hide match the show even if control switches during the wait.
+        if (p_player.controls.currentPlayer == p_player && GameHudManager.instance != null)
         {
             // Outside multiplayer the banner depends on the victim's team; multiplayer has one
             // shared banner.
@@ -339,7 +339,7 @@ public class TutorialPlayerActions : MonoBehaviour
             player.rotateForwardBody.LookAtTarget(player2.body.transform);
             player.leftHand.PushHands();
             player.rightHand.PushHands();
-            if (GameManager.instance.state != GameManager.eState.INTRO)
+            if (GameManager.instance == null || GameManager.instance.state != GameManager.eState.INTRO)
             {
                 player2.playerStats.currentHeat++;
             }
