@@ -31,13 +31,13 @@ public static class TutorialScene
         TutorialControls controls1 = Controls("Controls1", PlayerTeam.eTeam.TEAM_1, false);
         TutorialControls controls2 = Controls("Controls2", PlayerTeam.eTeam.TEAM_2, true);
         List<TutorialPlayer> team1 = new List<TutorialPlayer> {
-            TutorialSkater.Create("Center", PlayerStats.eType.CENTER, new Vector3(20, 0, -8), 0, controls1, goal1),
+            TutorialSkater.Create("Center", PlayerStats.eType.CENTER, new Vector3(21.5f, 0, -8), 0, controls1, goal1),
             TutorialSkater.Create("Winger", PlayerStats.eType.WINGER, new Vector3(8, 0, -4), 0, controls1, goal1),
             TutorialSkater.Create("Defenseman", PlayerStats.eType.DEFENSEMAN, new Vector3(32, 0, -18), 0, controls1, goal1),
         };
-        // The opponent faces the controlled team with its stick on the puck spot.
+        // The opponent stands beside the puck spot, its stick on it.
         List<TutorialPlayer> team2 = new List<TutorialPlayer> {
-            TutorialSkater.Create("Opponent", PlayerStats.eType.DEFENSEMAN, new Vector3(20, 0, TutorialSkater.HOLDER_DISTANCE), 180, controls2, goal2),
+            TutorialSkater.Create("Opponent", PlayerStats.eType.DEFENSEMAN, new Vector3(20 + TutorialSkater.HOLDER_DISTANCE, 0, 0), -90, controls2, goal2),
         };
         TutorialSkater.JoinTeam(team1, TutorialPlayerTeam.eTeam.TEAM_1);
         TutorialSkater.JoinTeam(team2, TutorialPlayerTeam.eTeam.TEAM_2);

@@ -70,7 +70,6 @@ public static class TutorialSkater
         Build.Obj(p_name + "Glove", hand.transform);
         Rigidbody body = hand.AddComponent<Rigidbody>();
         body.useGravity = false;
-        body.drag = 5;
         body.mass = 0.1f;
         SpringJoint spring = hand.AddComponent<SpringJoint>();
         spring.connectedBody = p_owner.body;
