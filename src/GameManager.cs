@@ -273,14 +273,14 @@ public class GameManager : MonoBehaviour
         {
             Debug.Log( "FIGHTER1 LOSE" );
             fighter2.playerActions.KnockOutPlayer( fighter1 );
-            GameStats.instance.FailFight( fighter2 );
+            GameStats.instance.FailFight( fighter1 );
             EndFightModeAndBackToPlay();
         }
         else if ( fighter2HP <= 0 )
         {
             Debug.Log( "FIGHTER2 LOSE" );
             fighter1.playerActions.KnockOutPlayer( fighter2 );
-            GameStats.instance.FailFight( fighter1 );
+            GameStats.instance.FailFight( fighter2 );
             EndFightModeAndBackToPlay();
         }
     }

@@ -4,7 +4,7 @@ using System.Collections;
 
 /// <summary>
 /// Per-player shot, pass, fight and save counters. Every recording method returns early outside
-/// PLAY.
+/// PLAY, the fight ones outside FIGHT.
 /// </summary>
 public class GameStats : MonoBehaviour
 {    
@@ -277,7 +277,7 @@ public class GameStats : MonoBehaviour
 
     public void Fight(Player p_player)
     {
-        if ( GameManager.instance.state != GameManager.eState.PLAY )
+        if ( GameManager.instance.state != GameManager.eState.FIGHT )
         {
             return;
         }
@@ -298,7 +298,7 @@ public class GameStats : MonoBehaviour
 
     public void FailFight(Player p_player)
     {
-        if ( GameManager.instance.state != GameManager.eState.PLAY )
+        if ( GameManager.instance.state != GameManager.eState.FIGHT )
         {
             return;
         }
