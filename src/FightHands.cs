@@ -188,13 +188,10 @@ public class FightHands : MonoBehaviour
             return;
         }
         Player hitPlayer = collision.gameObject.GetComponentInParent<Player>();
-        if(hitPlayer != null)
+        // Hits on a teammate, or on a body no player owns, are ignored.
+        if(hitPlayer == null || hitPlayer.playerTeam.team == handAI.owner.playerTeam.team)
         {
-            // Hits on a teammate are ignored.
-            if(hitPlayer.playerTeam.team == handAI.owner.playerTeam.team)
-            {
-                return;
-            }
+            return;
         }
         if(hitPlayer.playerTeam.team == PlayerTeam.eTeam.TEAM_1)
         {
