@@ -61,10 +61,11 @@ public class InstantReplayManager : MonoBehaviour
 				}
 			}
 		
-			for(int i=0; i<dataList[0].positions.Count; i++)
+			// Starts from the oldest recorded slot.
+			for(int i=0; i<dataList[startIdx % MAX_FRAMES].positions.Count; i++)
 			{
-				dataList[0].trans[i].localPosition = dataList[0].positions[i];
-				dataList[0].trans[i].localRotation = dataList[0].rotations[i];
+				dataList[startIdx % MAX_FRAMES].trans[i].localPosition = dataList[startIdx % MAX_FRAMES].positions[i];
+				dataList[startIdx % MAX_FRAMES].trans[i].localRotation = dataList[startIdx % MAX_FRAMES].rotations[i];
 			}
 		
 			int tmp = 0;
@@ -72,6 +73,10 @@ public class InstantReplayManager : MonoBehaviour
 				int sIdx = (int)Mathf.Repeat(startIdx + i, dataList.Count);
 			
 				RecordData data = dataList[sIdx];
+				// A recording shorter than the ring ends at its first unfilled slot.
+				if(data.positions.Count == 0) {
+					break;
+				}
 			
 				for(int j=0; j<data.trans.Count; j++)
 				{
@@ -178,7 +183,7 @@ public class InstantReplayManager : MonoBehaviour
 			}
 			
 			// startIdx moves with the oldest slot once the ring has wrapped.
-			if(idx > MAX_FRAMES) {
+			if(idx >= MAX_FRAMES) {
 				startIdx++;
 			}
 			
