@@ -15,8 +15,8 @@ public static class MatchPrefabs
     /// target);
     /// the grabber trigger at the puck holder in front of the stick; four avoidance nodes around the body;
     /// the hands beside the body on their springs, each with its visual as child 0. Skaters also get the
-    /// highlight ring, the fight hands (children of the hands, so they follow them between fights) and
-    /// the stick in the right hand.
+    /// highlight ring, the fight hands (children of the body, so they follow the player between fights)
+    /// and the stick in the right hand.
     /// </summary>
     public static GameObject Player(bool p_isSkater)
     {
@@ -95,8 +95,8 @@ public static class MatchPrefabs
             highlight.AddComponent<RotateHighlight>();
             player.highlightObj = highlight;
 
-            materials.fightHandLeftRenderer = FightHand(player.leftHand, model, new Vector3(-0.4f, 1.6f, 1.6f), headHands);
-            materials.fightHandRightRenderer = FightHand(player.rightHand, model, new Vector3(0.4f, 1.6f, 1.6f), headHands);
+            materials.fightHandLeftRenderer = FightHand(player.leftHand, model, new Vector3(-0.5f, 1.6f, 1.0f), headHands);
+            materials.fightHandRightRenderer = FightHand(player.rightHand, model, new Vector3(0.5f, 1.6f, 1.0f), headHands);
 
             GameObject stick = Build.Obj("Stick", player.rightHand.transform);
             PlayerStickAI stickAI = stick.AddComponent<PlayerStickAI>();
@@ -149,15 +149,20 @@ public static class MatchPrefabs
     }
 
     /// <summary>
-    /// A fight hand under its hand: a very light body, a collider that is off until a fight, and the visual
-    /// as child 0; fightTarget is the point in front of the fighter it punches toward.
+    /// A fight hand under the body beside its hand (so it follows the player between fights, and neither the
+    /// hand's spring nor its turning carries it during a fight): a very light body, a collider that is off
+    /// until a fight, and the visual as child 0; fightTarget is its guard point in front of the fighter, far
+    /// enough back that the two fighters' guards do not touch once they have closed in.
     /// </summary>
     static Renderer FightHand(HandAI p_hand, Transform p_model, Vector3 p_fightTarget, Material p_material)
     {
-        GameObject obj = Build.Obj("Fight" + p_hand.name, p_hand.transform);
+        GameObject obj = Build.Obj("Fight" + p_hand.name, p_hand.owner.body.transform, p_hand.transform.localPosition);
         Renderer renderer = Mesh("Fight" + p_hand.name + "Mesh", obj.transform, Vector3.zero, p_material);
         Rigidbody body = obj.AddComponent<Rigidbody>();
-        body.mass = 0.001f;
+        // The engine's smallest mass: the punch's tiny force (FightHands) throws the fist about a unit in a
+        // step, and the drag stops it.
+        body.mass = 1e-7f;
+        body.drag = 20f;
         body.useGravity = false;
         body.constraints = RigidbodyConstraints.FreezeRotation;
         obj.AddComponent<SphereCollider>().enabled = false;
