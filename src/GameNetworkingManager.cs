@@ -117,9 +117,28 @@ public class GameNetworkingManager : MonoBehaviour
 		case VELOCITY:
 			Vector3 value = new Vector3(float.Parse(p_fields[2], CultureInfo.InvariantCulture),
 				float.Parse(p_fields[3], CultureInfo.InvariantCulture), float.Parse(p_fields[4], CultureInfo.InvariantCulture));
+			value = TurnHalfRound(p_fields[0][0], value);
 			List<Vector3Listener> listeners = p_fields[0][0] == POSITION ? positionListeners : p_fields[0][0] == ROTATION ? rotationListeners : velocityListeners;
 			LobbyManager.Call(listeners, l => l(p_sender, value, p_fields[1]));
 			break;
+		}
+	}
+
+	/// <summary>
+	/// Each copy plays its own team as team 1, so the other copy's rink is ours turned half round
+	/// about the centre (20, 0, 0), as FlipInnerWalls turns the guest's inner walls. A position,
+	/// velocity or rotation from it is turned the same way before it is used.
+	/// </summary>
+	static Vector3 TurnHalfRound(char p_kind, Vector3 p_value)
+	{
+		switch(p_kind)
+		{
+		case POSITION:
+			return new Vector3(40f - p_value.x, p_value.y, -p_value.z);
+		case VELOCITY:
+			return new Vector3(-p_value.x, p_value.y, -p_value.z);
+		default:
+			return new Vector3(p_value.x, p_value.y + 180f, p_value.z);
 		}
 	}
 

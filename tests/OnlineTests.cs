@@ -207,15 +207,17 @@ public class OnlineTests : GameTest
         Assert.Equal(GameManager.eState.PLAY, GameManager.instance.state);
         Assert.DoesNotContain("PRESS ANY BUTTON WHEN READY", Away.Run("show"));
 
-        // The guest's center (its own id 6) is this copy's TEAM_2 center; its right arrow is our -x.
+        // The guest's center (its own id 6) is this copy's TEAM_2 center, in the far half of our rink.
+        // The guest sees the rink turned, as we see it, so its right arrow is our +x.
         Transform theirCenter = Synced(6).transform;
         Assert.Equal("PLAYER: TEAM_2_CENTER ", theirCenter.root.name);
+        Assert.True(theirCenter.position.z > 0, theirCenter.position.ToString());
         float x = theirCenter.position.x;
         Away.Run("press RightArrow");
         Both(1);
         Away.Run("release RightArrow");
         Both(0.3f);
-        Assert.True(theirCenter.position.x < x - 2, x + " -> " + theirCenter.position.x);
+        Assert.True(theirCenter.position.x > x + 2, x + " -> " + theirCenter.position.x);
 
         // START pauses this copy; the pause can be left once its timer has run (in unscaled time).
         Run("tap Escape");
