@@ -125,8 +125,8 @@ public class GameManager : MonoBehaviour
         yield return new WaitForSeconds(30.0f);
         FPS.instance.isBenchmark = false;
 
-        GameHudManager.instance.benchmarkHolder.GetComponentInChildren<Button>().Select();
         GameHudManager.instance.benchmarkHolder.SetActive(true);
+        GameHudManager.instance.benchmarkHolder.GetComponentInChildren<Button>().Select();
         GameHudManager.instance.benchmarkHolder.transform.GetChild(0).GetChild(1).GetComponent<TextMeshProUGUI>().text = string.Format("{0:0.} FPS", FPS.instance.fps);
     }
 

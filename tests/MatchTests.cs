@@ -246,7 +246,8 @@ public class MatchTests : GameTest
         Assert.Equal(new Vector3(20, 0, 0), PuckAI.instance.transform.position);
         Assert.True(Logged("OUT OF BOUNDS"));
 
-        // Held flat until the first shot, a puck left on top of something stays up.
+        // Held flat until the first shot, a puck left on top of something stays up (no computer skater chasing it).
+        foreach (AIPlayer ai in Object.FindObjectsOfType<AIPlayer>()) ai.enabled = false;
         PuckAI.instance.transform.position = new Vector3(25, 1, 10);
         Run("wait 4.9");
         Assert.Equal(new Vector3(25, 1, 10), PuckAI.instance.transform.position);

@@ -41,6 +41,7 @@ public static class MatchPrefabs
         {
             path.nodeMask = LayerMask.GetMask("PLAYER_CENTER_NODES", "PLAYER_CENTER_NODES2", "PLAYER_WINGER_NODES",
                 "PLAYER_WINGER_NODES2", "PLAYER_DEFENDER_NODES", "PLAYER_DEFENDER_NODES2");
+            root.AddComponent<AIGoalie>();
         }
 
         GameObject controller = Build.Obj("controller", root.transform);
