@@ -182,6 +182,21 @@ public class FightReplayTests : GameTest
     }
 
     [Fact]
+    public void TwoComputerFightersFightToAKnockout()
+    {
+        SceneManager.LoadScene("demo");
+        Engine.Step();
+        Run("wait 4");
+        // Squared up on a diagonal, where a fist at rest must stay clear of its own body to punch again.
+        Player c1 = Game.controller1.currentPlayer, c2 = Game.controller2.currentPlayer;
+        c2.body.position = c1.body.position + new Vector3(3, 0, 3);
+        Game.EnterFightMode(c2, c1);
+        Run("wait 60");
+        Assert.True(Game.fighter1HP <= 0 || Game.fighter2HP <= 0, Game.fighter1HP + "/" + Game.fighter2HP);
+        Assert.NotEqual(GameManager.eState.FIGHT, Game.state);
+    }
+
+    [Fact]
     public void TheSixteenthHitOnAFighterKnocksHimOutAndCountsAsHisLoss()
     {
         Play();

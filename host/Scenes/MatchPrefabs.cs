@@ -96,8 +96,8 @@ public static class MatchPrefabs
             highlight.AddComponent<RotateHighlight>();
             player.highlightObj = highlight;
 
-            materials.fightHandLeftRenderer = FightHand(player.leftHand, model, new Vector3(-0.5f, 1.6f, 1.0f), headHands);
-            materials.fightHandRightRenderer = FightHand(player.rightHand, model, new Vector3(0.5f, 1.6f, 1.0f), headHands);
+            materials.fightHandLeftRenderer = FightHand(player.leftHand, model, new Vector3(-0.5f, 1.6f, 1.3f), headHands);
+            materials.fightHandRightRenderer = FightHand(player.rightHand, model, new Vector3(0.5f, 1.6f, 1.3f), headHands);
 
             GameObject stick = Build.Obj("Stick", player.rightHand.transform);
             PlayerStickAI stickAI = stick.AddComponent<PlayerStickAI>();
@@ -166,7 +166,9 @@ public static class MatchPrefabs
         body.drag = 20f;
         body.useGravity = false;
         body.constraints = RigidbodyConstraints.FreezeRotation;
-        obj.AddComponent<SphereCollider>().enabled = false;
+        SphereCollider fist = obj.AddComponent<SphereCollider>();
+        fist.radius = 0.25f;
+        fist.enabled = false;
         FightHands fight = obj.AddComponent<FightHands>();
         fight.handAI = p_hand;
         fight.body = body;
