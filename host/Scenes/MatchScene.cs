@@ -19,6 +19,12 @@ public static class MatchScene
         {
             Physics.IgnoreLayerCollision(LayerMask.NameToLayer("NODES"), layer);
         }
+        // Hands and sticks (Default layer) pass through the boards and the nets, so that a hand caught in
+        // a net never holds its skater there on its spring.
+        foreach (string solid in new[] { "WALLS", "NET", "SCORE_GOAL" })
+        {
+            Physics.IgnoreLayerCollision(0, LayerMask.NameToLayer(solid));
+        }
         // LoadPlayers is made first so that its Start spawns the players before InstantReplayManager.Start
         // takes its targets (MATCH.md §7 S7), and GameManager before the HUD so that GameManager.Start sets
         // the demo's period length before GameHudManager.Start reads it.
@@ -147,13 +153,13 @@ public static class MatchScene
         Solid("PostLeft", goal, new Vector3(-3.2f, 1.4f, 0), new Vector3(0.4f, 2.8f, 0.4f), "SCORE_GOAL");
         Solid("PostRight", goal, new Vector3(3.2f, 1.4f, 0), new Vector3(0.4f, 2.8f, 0.4f), "SCORE_GOAL");
         Solid("Crossbar", goal, new Vector3(0, 2.8f, 0), new Vector3(6.8f, 0.4f, 0.4f), "SCORE_GOAL");
-        Solid("NetBack", goal, new Vector3(0, 1.5f, 3.5f), new Vector3(7.4f, 3, 2), "NET");
-        Solid("NetLeft", goal, new Vector3(-3.7f, 1.5f, 1.4f), new Vector3(1, 3, 2.4f), "NET");
-        Solid("NetRight", goal, new Vector3(3.7f, 1.5f, 1.4f), new Vector3(1, 3, 2.4f), "NET");
-        Solid("NetTop", goal, new Vector3(0, 3.5f, 1.4f), new Vector3(7.4f, 1, 2.4f), "NET");
+        Solid("NetBack", goal, new Vector3(0, 1.5f, 2.2f), new Vector3(7.4f, 3, 1), "NET");
+        Solid("NetLeft", goal, new Vector3(-3.7f, 1.5f, 1.2f), new Vector3(1, 3, 2), "NET");
+        Solid("NetRight", goal, new Vector3(3.7f, 1.5f, 1.2f), new Vector3(1, 3, 2), "NET");
+        Solid("NetTop", goal, new Vector3(0, 3.5f, 1.2f), new Vector3(7.4f, 1, 2), "NET");
 
-        BoxCollider trigger = Build.Obj("GoalTrigger", goal, new Vector3(0, 1.25f, 1.35f)).AddComponent<BoxCollider>();
-        trigger.size = new Vector3(6, 2.7f, 2.3f);
+        BoxCollider trigger = Build.Obj("GoalTrigger", goal, new Vector3(0, 1.25f, 0.95f)).AddComponent<BoxCollider>();
+        trigger.size = new Vector3(6, 2.7f, 1.5f);
         trigger.isTrigger = true;
         trigger.gameObject.AddComponent<GoalScore>().team = p_scoringTeam;
 

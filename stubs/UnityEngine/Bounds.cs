@@ -26,6 +26,19 @@ namespace UnityEngine
             return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
         }
 
+        /// <summary>Grows the box to hold p_bounds too.</summary>
+        public void Encapsulate(Bounds p_bounds)
+        {
+            Vector3 c = min, d = max, e = p_bounds.min, f = p_bounds.max;
+            Vector3 a = new Vector3(Mathf.Min(c.x, e.x), Mathf.Min(c.y, e.y), Mathf.Min(c.z, e.z));
+            Vector3 b = new Vector3(Mathf.Max(d.x, f.x), Mathf.Max(d.y, f.y), Mathf.Max(d.z, f.z));
+            m_Center = (a + b) * 0.5f;
+            m_Extents = (b - a) * 0.5f;
+        }
+
+        /// <summary>Adds p_amount to the size on every axis.</summary>
+        public void Expand(float p_amount) { m_Extents += new Vector3(p_amount, p_amount, p_amount) * 0.5f; }
+
         public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }
     }
 }
