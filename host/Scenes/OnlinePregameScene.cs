@@ -20,17 +20,12 @@ public static class OnlinePregameScene
         manager.canvasObj = canvas.gameObject;
         Transform root = canvas.transform;
 
-        manager.teamButtonObjHolder = Build.Ui("TeamButtons", root);
-        for (int i = 0; i < 21; i++)
-        {
-            Image cell = Build.Image("Team" + i, manager.teamButtonObjHolder.transform);
-            cell.sprite = Resources.Load<Sprite>("icons/" + i);
-            cell.transform.localPosition = new Vector3((i % 7 - 3) * 110, 110 - i / 7 * 110, 0);
-        }
-        manager.player1HighlightObj = Build.Image("Player1Highlight", root).gameObject;
-        manager.player2HighlightObj = Build.Image("Player2Highlight", root).gameObject;
-        manager.player1SelectedObj = Build.Image("Player1Selected", root).gameObject;
-        manager.player2SelectedObj = Build.Image("Player2Selected", root).gameObject;
+        manager.teamButtonObjHolder = PregameScene.TeamCells(root);
+        GameObject[] markers = PregameScene.Markers(root);
+        manager.player1HighlightObj = markers[0];
+        manager.player2HighlightObj = markers[1];
+        manager.player1SelectedObj = markers[2];
+        manager.player2SelectedObj = markers[3];
 
         manager.txtTimer = Build.Tmp("TxtTimer", root, "30");
         manager.txtPlayer1Name = Build.Tmp("TxtPlayer1Name", root);
@@ -40,10 +35,10 @@ public static class OnlinePregameScene
         manager.imgPlayer2 = Build.Ui("ImgPlayer2", root).AddComponent<RawImage>();
         manager.txtTeam2 = Build.Tmp("TxtTeam2", root);
 
-        Transform intro = Build.Canvas("IntroCanvas").transform;
-        manager.imgPlayer1Logo = (RectTransform)Build.Image("ImgPlayer1Logo", Build.Ui("Player1Logo", intro).transform).transform;
-        manager.imgVs = (RectTransform)Build.Image("ImgVs", intro).transform;
-        manager.imgPlayer2Logo = (RectTransform)Build.Image("ImgPlayer2Logo", Build.Ui("Player2Logo", intro).transform).transform;
+        RectTransform[] intro = PregameScene.Intro();
+        manager.imgPlayer1Logo = intro[0];
+        manager.imgVs = intro[1];
+        manager.imgPlayer2Logo = intro[2];
         manager.particleObj = Build.Obj("Particles");
 
         manager.p1jerseys = new List<LoadPlayerJersey> { PregameScene.Jersey("Player1Jersey", -1.5f, "player1") };
