@@ -14,16 +14,6 @@ public class AITests : GameTest
 {
     static GameManager Game { get { return GameManager.instance; } }
 
-    void Match(MainManager.eGameMode p_mode)
-    {
-        MainManager.gameMode = p_mode;
-        PreGameManager.player1Selected = 3;
-        PreGameManager.player2Selected = 7;
-        GameManager.gamePeriodTime = 0;
-        SceneManager.LoadScene("game");
-        Engine.Step();
-    }
-
     static Player Get(Controls p_controls, PlayerStats.eType p_type)
     {
         return p_controls.currentPlayer.playerTeam.teamList.Find(p => p.playerStats.type == p_type);

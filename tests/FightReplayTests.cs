@@ -17,12 +17,7 @@ public class FightReplayTests : GameTest
     /// <summary>A match past its intro and faceoff, in PLAY; c1 and c2 are the two centers.</summary>
     void Play(MainManager.eGameMode p_mode = MainManager.eGameMode.DOUBLE, int p_periodTime = 0)
     {
-        MainManager.gameMode = p_mode;
-        PreGameManager.player1Selected = 3;
-        PreGameManager.player2Selected = 7;
-        GameManager.gamePeriodTime = p_periodTime;
-        SceneManager.LoadScene("game");
-        Engine.Step();
+        Match(p_mode, p_periodTime);
         Run("tap Z", "pad 1 A", "pad 1 release A", "wait 3.1");
         Assert.Equal(GameManager.eState.PLAY, Game.state);
         c1 = Game.controller1.currentPlayer;

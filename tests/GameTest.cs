@@ -30,6 +30,19 @@ public abstract class GameTest : IDisposable
         Engine.Logged += log.Add;
     }
 
+    /// <summary>
+    /// Loads the match as team select leaves it: the mode, teams 3 and 7, the period length (0: the default).
+    /// </summary>
+    protected void Match(MainManager.eGameMode p_mode, int p_periodTime = 0)
+    {
+        MainManager.gameMode = p_mode;
+        PreGameManager.player1Selected = 3;
+        PreGameManager.player2Selected = 7;
+        GameManager.gamePeriodTime = p_periodTime;
+        UnityEngine.SceneManagement.SceneManager.LoadScene("game");
+        Engine.Step();
+    }
+
     protected string Run(params string[] p_commands)
     {
         string reply = string.Empty;

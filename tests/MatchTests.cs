@@ -13,16 +13,6 @@ public class MatchTests : GameTest
     static GameManager Game { get { return GameManager.instance; } }
     static Controls P1 { get { return Game.controller1; } }
 
-    void Match(MainManager.eGameMode p_mode, int p_periodTime = 0)
-    {
-        MainManager.gameMode = p_mode;
-        PreGameManager.player1Selected = 3;
-        PreGameManager.player2Selected = 7;
-        GameManager.gamePeriodTime = p_periodTime;
-        SceneManager.LoadScene("game");
-        Engine.Step();
-    }
-
     /// <summary>A DOUBLE match past its intro: both players ready, the faceoff, PLAY.</summary>
     void Play(int p_periodTime = 0)
     {
