@@ -27,7 +27,8 @@ public class ControllerDetector : MonoBehaviour
 	public static bool isShowingPopUp;
 
 	/// <summary>
-	/// Whether the last pop-up was closed by a press.
+	/// Whether the press that closed the last pop-up found player one's controller: a key, or a
+	/// button of pad One. A press on pad Two closes it without one.
 	/// </summary>
 	public bool isSuccess;
 
@@ -88,31 +89,44 @@ public class ControllerDetector : MonoBehaviour
 	void LateUpdate ()
 	{
 		// The press that opened the pop-up is still "down" in its frame, so it cannot close it.
-		if (isShowingPopUp && Time.frameCount != openFrame && IsAnyPress ())
+		if (isShowingPopUp && Time.frameCount != openFrame && (Input.anyKeyDown || IsAnyPress (listControllers[0]) || IsAnyPress (listControllers[1])))
 		{
-			isSuccess = true;
+			isSuccess = Input.anyKeyDown || IsAnyPress (listControllers[0]);
+			if (isSuccess)
+			{
+				SetPlayerOneDevice (Input.anyKeyDown ? CustomControlsManager.eDevice.KEYBOARD : CustomControlsManager.eDevice.GAMEPAD);
+			}
 			isShowingPopUp = false;
 			popUpObj.SetActive (false);
 		}
 	}
 
-	private bool IsAnyPress ()
+	private static bool IsAnyPress (XboxController p_controller)
 	{
-		if (Input.anyKeyDown)
+		for (int i = (int)eXboxControls.BACK; i <= (int)eXboxControls.GUIDE; ++i)
 		{
-			return true;
-		}
-		foreach (XboxController controller in listControllers)
-		{
-			for (int i = (int)eXboxControls.BACK; i <= (int)eXboxControls.GUIDE; ++i)
+			if (p_controller.GetKeyDown ((eXboxControls)i))
 			{
-				if (controller.GetKeyDown ((eXboxControls)i))
-				{
-					return true;
-				}
+				return true;
 			}
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// Saved as the settings' DEVICES row saves it: player one on the keyboard pushes player two to
+	/// the gamepad.
+	/// </summary>
+	private static void SetPlayerOneDevice (CustomControlsManager.eDevice p_device)
+	{
+		CustomControlsManager.instance.deviceP1 = p_device;
+		if (p_device == CustomControlsManager.eDevice.KEYBOARD)
+		{
+			CustomControlsManager.instance.deviceP2 = CustomControlsManager.eDevice.GAMEPAD;
+		}
+		PlayerPrefs.SetDevice (PlayerPrefs.ePlayer.PLAYER_ONE, CustomControlsManager.instance.deviceP1);
+		PlayerPrefs.SetDevice (PlayerPrefs.ePlayer.PLAYER_TWO, CustomControlsManager.instance.deviceP2);
+		PlayerPrefs.Save ();
 	}
 
 	/// <summary>

@@ -81,6 +81,12 @@ public class MainMenuTests : GameTest
         Assert.Null(Text("TxtControllerPopUp"));
         Assert.Equal("pregame", Scene());
         Assert.Equal(MainManager.eGameMode.SINGLE, MainManager.gameMode);
+        Run("click ButtonBack", "wait 0.1", "click ButtonSettings", "click ButtonDeviceControls");
+        Assert.Equal("GAMEPAD", Text("TxtPlayer1Device"));
+
+        Run("click ButtonCloseSettings", "click ButtonPractice", "tap K", "wait 0.1");
+        Assert.Equal("pregame", Scene());
+        Assert.Equal(CustomControlsManager.eDevice.KEYBOARD, PlayerPrefs.GetDevice(PlayerPrefs.ePlayer.PLAYER_ONE));
     }
 
     [Fact]

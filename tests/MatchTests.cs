@@ -213,6 +213,8 @@ public class MatchTests : GameTest
         Assert.Equal("PRESS ANY BUTTON ON YOUR CONTROLLER", Text("TxtControllerPopUp"));
         Run("pad 1 B", "pad 1 release B", "wait 1");
         Assert.Null(Text("TxtControllerPopUp"));
+        Assert.False(ControllerDetector.instance.isSuccess);
+        Assert.Equal(CustomControlsManager.eDevice.KEYBOARD, CustomControlsManager.instance.deviceP1);
         Assert.Equal(GameManager.eState.PAUSE, Game.state);
         Assert.Equal(0f, Time.timeScale);
         Run("click ButtonExitToMain", "wait 0.1");
@@ -225,6 +227,14 @@ public class MatchTests : GameTest
         Run("tap Escape", "wait 4.6");
         Assert.Equal(GameManager.eState.PLAY, Game.state);
         Assert.Null(Text("ButtonContinueLabel"));
+
+        Run("tap Escape", "click ButtonChangeController", "pad 0 A", "pad 0 release A", "click ButtonContinue", "wait 4.6");
+        Assert.Equal(CustomControlsManager.eDevice.GAMEPAD, PlayerPrefs.GetDevice(PlayerPrefs.ePlayer.PLAYER_ONE));
+        Vector3 start = P1.currentPlayer.body.position;
+        Run("press RightArrow", "wait 1", "release RightArrow");
+        Assert.True(Vector3.Distance(start, P1.currentPlayer.body.position) < 0.5f);
+        Run("stick 0 1 0 0 0", "wait 1", "stick 0 0 0 0 0");
+        Assert.True(P1.currentPlayer.body.position.x > start.x + 2);
     }
 
     [Fact]
