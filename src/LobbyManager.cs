@@ -80,7 +80,8 @@ public class LobbyManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Back in the main menu, a finished or abandoned match's lobby is left.
+	/// Back in the main menu, a finished or abandoned match's lobby is left, and the mode is back to
+	/// a fresh start's, so the idle demo and the benchmark play offline.
 	/// </summary>
 	void OnSceneLoaded(Scene p_scene, LoadSceneMode p_mode)
 	{
@@ -88,6 +89,10 @@ public class LobbyManager : MonoBehaviour
 		{
 			canSearch = false;
 			LeaveLobby();
+			if(MainManager.gameMode == MainManager.eGameMode.MULTIPLAYER)
+			{
+				MainManager.gameMode = MainManager.eGameMode.SINGLE;
+			}
 		}
 	}
 

@@ -225,6 +225,11 @@ public class OnlineTests : GameTest
         Run("wait 61", "tap Escape", "wait 5");
         Assert.Equal(GameManager.eState.PLAY, GameManager.instance.state);
         Assert.Equal(1f, Time.timeScale);
+
+        // Back in the main menu the idle demo and the benchmark play offline.
+        Run("tap Escape", "click ButtonExitToMainMulti", "wait 0.1");
+        Assert.Equal("main", Scene());
+        Assert.Equal(MainManager.eGameMode.SINGLE, MainManager.gameMode);
     }
 
     [Fact]
