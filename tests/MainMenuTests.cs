@@ -67,6 +67,13 @@ public class MainMenuTests : GameTest
         EventSystem.current.SetSelectedGameObject(null);
         Run("wait 0.05");
         Assert.Equal("ButtonMusicDown", Selected());
+
+        // Down walks on from the audio group through the video and controls rows to BACK, and no further.
+        Run(Enumerable.Repeat("tap DownArrow", 20).ToArray());
+        Assert.Equal("ButtonCloseSettings", Selected());
+        Run("tap Z");
+        Assert.Null(Text("ButtonCloseSettingsLabel"));
+        Assert.Equal("ButtonSettings", Selected());
     }
 
     [Fact]

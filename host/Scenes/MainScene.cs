@@ -40,7 +40,7 @@ public static class MainScene
         main.txtOnlineMatchButton = online.GetComponentInChildren<TextMeshProUGUI>();
         main.btnOnlineDeactivateObj = Build.Image("OnlineMatchDeactivated", online.transform, false).gameObject;
         Build.Button("ButtonTutorial", mainHolder, "TUTORIAL", main.ButtonTutorial);
-        Build.Button("ButtonCustomPlayer", mainHolder, "CUSTOM PLAYER", main.ShowCustomPlayer);
+        Button customPlayer = Build.Button("ButtonCustomPlayer", mainHolder, "CUSTOM PLAYER", main.ShowCustomPlayer);
         Build.Button("ButtonExit", mainHolder, "EXIT", main.ButtonExit);
 
         Transform popup = main.controlsPopupHolder.transform;
@@ -56,7 +56,8 @@ public static class MainScene
         GameObject input = Build.Ui("InputPlayerName", custom);
         input.AddComponent<TMP_InputField>();
         input.AddComponent<EventTrigger>();
-        Build.Button("ButtonCloseCustomPlayer", custom, "BACK", main.HideCustomPlayer);
+        // BACK gives the focus back to the button that opened the panel, as the scene's onClick call does.
+        Build.Button("ButtonCloseCustomPlayer", custom, "BACK", main.HideCustomPlayer, customPlayer.Select);
 
         // ShowMatchFound hides children 2 and 3 of child(0).child(1) each time the panel opens.
         GameObject panel = Build.Ui("MatchFoundPanel", main.matchFoundHolder.transform);

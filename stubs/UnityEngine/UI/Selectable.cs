@@ -86,8 +86,9 @@ namespace UnityEngine.UI
 
         /// <summary>
         /// Explicit: the given target, as set. Automatic, or the mode of this axis: the nearest
-        /// interactable enabled Selectable among this one's siblings (same parent), previous for
-        /// up/left and next for down/right, no wrap. Otherwise null.
+        /// interactable enabled Selectable in hierarchy order (the order a vertical layout shows),
+        /// previous for up/left and next for down/right, no wrap; up and down look among all of them,
+        /// whatever their parents, left and right among this one's siblings. Otherwise null.
         /// </summary>
         private Selectable FindSelectable(Navigation.Mode p_axis, Selectable p_explicit, int p_step)
         {
@@ -100,12 +101,12 @@ namespace UnityEngine.UI
             {
                 return null;
             }
-            int l_index = transform.GetSiblingIndex();
+            List<int> l_index = HierarchyIndex(transform);
             Selectable l_best = null;
-            int l_bestIndex = 0;
+            List<int> l_bestIndex = null;
             foreach (Selectable l_other in s_List)
             {
-                if (l_other == null || l_other == this || l_other.transform.parent != transform.parent)
+                if (l_other == null || l_other == this || (p_axis == Navigation.Mode.Horizontal && l_other.transform.parent != transform.parent))
                 {
                     continue;
                 }
@@ -113,18 +114,42 @@ namespace UnityEngine.UI
                 {
                     continue;
                 }
-                int l_otherIndex = l_other.transform.GetSiblingIndex();
-                if ((l_otherIndex - l_index) * p_step <= 0)
+                List<int> l_otherIndex = HierarchyIndex(l_other.transform);
+                if (Compare(l_otherIndex, l_index) * p_step <= 0)
                 {
                     continue;
                 }
-                if (l_best == null || (l_otherIndex - l_bestIndex) * p_step < 0)
+                if (l_best == null || Compare(l_otherIndex, l_bestIndex) * p_step < 0)
                 {
                     l_best = l_other;
                     l_bestIndex = l_otherIndex;
                 }
             }
             return l_best;
+        }
+
+        /// <summary>The sibling indices from the scene root down to p_transform.</summary>
+        private static List<int> HierarchyIndex(Transform p_transform)
+        {
+            List<int> l_index = new List<int>();
+            for (Transform l_t = p_transform; l_t != null; l_t = l_t.parent)
+            {
+                l_index.Insert(0, l_t.GetSiblingIndex());
+            }
+            return l_index;
+        }
+
+        /// <summary>Hierarchy order: a parent comes before its children, which come before its next sibling.</summary>
+        private static int Compare(List<int> p_a, List<int> p_b)
+        {
+            for (int i = 0; i < p_a.Count && i < p_b.Count; i++)
+            {
+                if (p_a[i] != p_b[i])
+                {
+                    return p_a[i] - p_b[i];
+                }
+            }
+            return p_a.Count - p_b.Count;
         }
     }
 }
