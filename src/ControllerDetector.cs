@@ -89,9 +89,14 @@ public class ControllerDetector : MonoBehaviour
 	void LateUpdate ()
 	{
 		// The press that opened the pop-up is still "down" in its frame, so it cannot close it.
-		if (isShowingPopUp && Time.frameCount != openFrame && (Input.anyKeyDown || IsAnyPress (listControllers[0]) || IsAnyPress (listControllers[1])))
+		if (!isShowingPopUp || Time.frameCount == openFrame)
 		{
-			isSuccess = Input.anyKeyDown || IsAnyPress (listControllers[0]);
+			return;
+		}
+		bool isPlayerOne = Input.anyKeyDown || IsAnyPress (listControllers[0]);
+		if (isPlayerOne || IsAnyPress (listControllers[1]))
+		{
+			isSuccess = isPlayerOne;
 			if (isSuccess)
 			{
 				SetPlayerOneDevice (Input.anyKeyDown ? CustomControlsManager.eDevice.KEYBOARD : CustomControlsManager.eDevice.GAMEPAD);
