@@ -16,13 +16,14 @@ public class PlayerActions : MonoBehaviour
 	/// <summary>
 	/// Tips the body over on its X axis, to 90 or 270 degrees at random, holds it there, then lifts
 	/// it back. Each phase eases over 30 physics steps and stops early once the game leaves PLAY or
-	/// INTRO. The original rotation is always restored at the end.
+	/// INTRO. It always ends upright with the heading from before the fall, also when the body is
+	/// still down from an earlier fall.
 	/// </summary>
 	IEnumerator FallDownBody(Transform p_trans)
 	{
 		float speed = 10f;
 		
-		Quaternion origRot = p_trans.rotation;
+		Quaternion origRot = Quaternion.Euler(0, p_trans.eulerAngles.y, 0);
 
 		float angle = 0;
 
@@ -71,8 +72,7 @@ public class PlayerActions : MonoBehaviour
 			}
 		}
 
-		// Snaps back to the pose from before the fall, in case the easing or an early break left
-		// it short.
+		// Snaps back upright, in case the easing or an early break left it short.
 		p_trans.rotation = origRot;
 	}
 

@@ -64,6 +64,10 @@ public class FightReplayTests : GameTest
         CheckC2();
         Assert.Equal(2, c2.playerStats.currentHeat);
         Assert.Equal((0f, 0f), GamePad.GetVibration(PlayerIndex.Two));
+
+        // Checked again while still down, he gets up once both falls are over.
+        Run("wait 4");
+        Assert.True(Vector3.Angle(c2.rotateForwardBody.target.up, Vector3.up) < 1, c2.rotateForwardBody.target.eulerAngles.ToString());
     }
 
     [Fact]
