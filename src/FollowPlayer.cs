@@ -105,7 +105,7 @@ public class FollowPlayer : MonoBehaviour
             }
             PuckAI.instance.body.velocity = Vector3.zero;
             GameManager.instance.ResetPositions();
-            Camera.main.transform.eulerAngles = new Vector3(ROTATION_X, 0.0f, 0.0f);
+            Camera.main.transform.eulerAngles = new Vector3(ROTATION_X, isOppositeDay ? 180.0f : 0.0f, 0.0f);
             GameHudManager.instance.ShowGame();
             GameManager.instance.state = GameManager.eState.SETUP;
             StartCoroutine(ReadyToPlay());

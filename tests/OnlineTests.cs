@@ -249,6 +249,10 @@ public class OnlineTests : GameTest
 
         Run("tap Z");
         Away.Run("tap Z");
+        // From the frame the intro ends, the guest's camera faces the play.
+        for (int i = 0; i < 60 && GameManager.instance.state == GameManager.eState.INTRO; i++) StandIn.Engine.Step();
+        Assert.Equal(GameManager.eState.SETUP, GameManager.instance.state);
+        Assert.Equal(180f, Camera.main.transform.eulerAngles.y, 3);
         Both(0.5f);
         Assert.Equal(180f, Camera.main.transform.eulerAngles.y, 3);
     }
