@@ -156,6 +156,10 @@ public class FightControls : MonoBehaviour
 					break;
 				}
 			}
+			if(GameManager.instance.state != GameManager.eState.FIGHT)
+			{
+				break;
+			}
 		}
 		// Both manual and automatic punching stay blocked until this is set.
 		isReadyToFight = true;
@@ -222,8 +226,10 @@ public class FightControls : MonoBehaviour
 		{
 			currentFighter = GameManager.instance.fighter2;
 		}
-		// Cleared so that no punches land during the new approach.
+		// Cleared so that no punches land during the new approach, and the last fight's
+		// approach, moves and punches stop.
 		isReadyToFight = false;
+		StopAllCoroutines();
 		StartCoroutine(MoveToFighter());
 		if(isAutoControlled)
 		{
@@ -248,8 +254,8 @@ public class FightControls : MonoBehaviour
 	void AlwaysFaceEnemy()
     {
 		Player enemy = null;
-		// Team 1 always faces fighter2, and any other team faces fighter1.
-		if(team == PlayerTeam.eTeam.TEAM_1)
+		// Each fighter faces the other one.
+		if(currentFighter == GameManager.instance.fighter1)
 		{
 			enemy = GameManager.instance.fighter2;
 		}
