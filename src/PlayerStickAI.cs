@@ -55,6 +55,7 @@ public class PlayerStickAI : MonoBehaviour
 
 	void Grab()
 	{
+		mustReturn = false;
 		transform.SetParent(origParent);
 		Destroy(body.gameObject.GetComponent<Rigidbody>());
 		target.localPosition = Vector3.zero;
