@@ -113,6 +113,7 @@ public class GameHudManager : MonoBehaviour {
 				curTime--;
 				if(curTime <= 0)
 				{
+					UpdateTime();
 					// WAIT_END_PERIOD stops this loop's own counting during the wait.
 					// WaitForSeconds runs on scaled time, so a pause here delays the intermission.
 					GameManager.instance.state = GameManager.eState.WAIT_END_PERIOD;
