@@ -228,10 +228,11 @@ public class InstantReplayManager : MonoBehaviour
 			
 			RecordData data = dataList[sIdx];
 			
-			for(int j=0; j<data.bodies.Count; j++)
+			// Poses are recorded per target, in local space.
+			for(int j=0; j<data.positions.Count; j++)
 			{
-				data.bodies[j].position = data.positions[j];
-				data.bodies[j].rotation = data.rotations[j];
+				data.trans[j].localPosition = data.positions[j];
+				data.trans[j].localRotation = data.rotations[j];
 			}
 		
 			yield return new WaitForFixedUpdate();
