@@ -769,7 +769,7 @@ public class PreGameManagerMultiplayer : MonoBehaviour
         Transform parent = null;
 
         //Where to put the selected team indicator image.
-        if (p_selectTeam == player1Selected)
+        if (p_team == PlayerTeam.eTeam.TEAM_1)
         {
             selectObj = player1SelectedObj;
 
@@ -812,7 +812,7 @@ public class PreGameManagerMultiplayer : MonoBehaviour
         // mirror: (3,-3) for player one and (-3,-3) for player two.
         selectObj.transform.SetParent(parent);
         RectTransform rectTransform = (RectTransform)selectObj.transform;
-        if (p_selectTeam == player2Selected)
+        if (p_team == PlayerTeam.eTeam.TEAM_2)
             rectTransform.anchoredPosition = new Vector2(-3.0f, -3.0f);
         else
             rectTransform.anchoredPosition = new Vector2(3.0f, -3.0f);
