@@ -21,13 +21,13 @@ public class TutorialPlayerActions : MonoBehaviour
     /// <summary>
     /// Tips the body target 90 or 270 degrees about X at random, holds it down, then stands it back
     /// up. At a 0.02 s fixed step each 30-step phase lasts 0.6 s and eases 20% of the remaining
-    /// angle per step, about 3.9 s in all. The final line restores the full rotation captured at
-    /// the start.
+    /// angle per step, about 3.9 s in all. The final line sets it upright with the heading it had
+    /// at the start, also when it was still down from an earlier fall.
     /// </summary>
     private IEnumerator FallDownBody(Transform p_trans)
     {
         float speed = BODY_CHECK_MIN_FORCE;
-        Quaternion origRot = p_trans.rotation;
+        Quaternion origRot = Quaternion.Euler(0.0f, p_trans.eulerAngles.y, 0.0f);
 
         float angle = 0.0f;
 

@@ -54,6 +54,16 @@ public class TutorialTests : GameTest
         Assert.Equal(1, Player("Opponent").playerStats.currentHeat);
         Run("wait 3.1");
         Assert.True(Player("Opponent").canInteract);
+
+        // Checked again before it is up, as if it had won the puck back: it still ends upright.
+        TutorialPlayer opponent = Player("Opponent");
+        Puck.Release();
+        Puck.Hold(opponent);
+        Run("release UpArrow");
+        Player("Center").body.position = opponent.body.position + Vector3.back * 2;
+        Run("tap C", "wait 4");
+        Assert.Equal(2, Played("KNOCK_DOWN"));
+        Assert.True(Vector3.Angle(Vector3.up, opponent.rotateForwardBody.target.up) < 1, opponent.rotateForwardBody.target.eulerAngles.ToString());
     }
 
     [Fact]
