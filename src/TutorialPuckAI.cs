@@ -254,7 +254,7 @@ public class TutorialPuckAI : MonoBehaviour {
 
 		// Speed is SHOOT_FORCE times power, plus at most 1 from the shooter's direction of motion.
 		// A defenseman with power 0.8 shoots at 64.
-		Vector3 distToPoint = ( p_target.position - body.position ).normalized * SHOOT_FORCE * p_player.playerStats.power + p_player.body.velocity.normalized;
+		Vector3 distToPoint = ( tempPos - body.position ).normalized * SHOOT_FORCE * p_player.playerStats.power + p_player.body.velocity.normalized;
 		// Shots never point downward; upward height is later capped at 2.5.
 		if ( distToPoint.y < 0 ) {
 			distToPoint.y = 0;

@@ -96,6 +96,8 @@ public class TutorialTests : GameTest
     public void AimedShotIntoTheGoalPutsThePuckBackOnItsSpot()
     {
         CheckAndTakePuck();
+        // Within 15 units of the aim, where shots fly true.
+        Run("press UpArrow", "wait 4.5", "release UpArrow");
         Transform aim = Player("Center").goal.aim;
 
         Run("press Q", "press I");
@@ -183,7 +185,10 @@ public class TutorialTests : GameTest
         opponent.body.velocity = Vector3.zero;
         opponent.rotateForwardBody.target.rotation = Quaternion.Euler(0, 90, 0);
 
-        Run("press Q", "tap Space", "release Q", "wait 0.5");
+        Run("press Q", "tap Space");
+        // From about 32 units away the shot flies off the aim spot.
+        Assert.True(Vector3.Angle(Puck.body.velocity, Player("Center").goal.aim.position - Puck.body.position) > 2);
+        Run("release Q", "wait 0.5");
 
         Assert.Equal(1, Played("HIT_METAL"));
         Assert.Equal(2, Played("KNOCK_DOWN"));
