@@ -140,12 +140,13 @@ public class TutorialFightHands : MonoBehaviour
                 return;
             }
 			
-			StartCoroutine(WaitUntilFightersAreReady());
+			StartCoroutine("WaitUntilFightersAreReady");
 			
 			handAI.target = fightTarget;
 		}
 		else if(p_newState == GameManager.eState.PLAY)
 		{
+			StopCoroutine("WaitUntilFightersAreReady");
 			ShowHandAndHideFightHand();
 
 			handAI.target = origTarget;
