@@ -56,6 +56,7 @@ public class TutorialFightHands : MonoBehaviour
 				{
 					timer = 0;
 					isPunching = false;
+					canHit = false;
 				}
 				
 				continue;
