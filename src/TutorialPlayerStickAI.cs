@@ -35,6 +35,7 @@ public class TutorialPlayerStickAI : MonoBehaviour {
 	}
 
 	void Grab () {
+		mustReturn = false;
 		transform.SetParent( origParent );
 		// Removes the Rigidbody that LetGo added.
 		Destroy( body.gameObject.GetComponent<Rigidbody>() );
