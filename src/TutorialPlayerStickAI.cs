@@ -25,7 +25,10 @@ public class TutorialPlayerStickAI : MonoBehaviour {
 	}
 
 	void FixedUpdate () {
-		MaintainPositionAndRotation();
+		// A dropped stick is left to its Rigidbody until Grab.
+		if ( !mustReturn ) {
+			MaintainPositionAndRotation();
+		}
 	}
 
 	void LetGo () {
