@@ -56,6 +56,7 @@ public class TutorialFightHands : MonoBehaviour
 				{
 					timer = 0;
 					isPunching = false;
+					canHit = false;
 				}
 				
 				continue;
@@ -122,7 +123,11 @@ public class TutorialFightHands : MonoBehaviour
 		handAI.GetComponent<Collider>().enabled = true;
 		handAI.transform.GetChild(0).gameObject.SetActive(true);
 		
-		handAI.transform.position = transform.position;
+		// Only a hand that was swapped for the fight hand takes its place.
+		if (transform.GetChild(0).gameObject.activeSelf)
+		{
+			handAI.transform.position = transform.position;
+		}
 
 		GetComponent<Collider>().enabled = false;
 		transform.GetChild(0).gameObject.SetActive(false);
@@ -140,12 +145,13 @@ public class TutorialFightHands : MonoBehaviour
                 return;
             }
 			
-			StartCoroutine(WaitUntilFightersAreReady());
+			StartCoroutine("WaitUntilFightersAreReady");
 			
 			handAI.target = fightTarget;
 		}
 		else if(p_newState == GameManager.eState.PLAY)
 		{
+			StopCoroutine("WaitUntilFightersAreReady");
 			ShowHandAndHideFightHand();
 
 			handAI.target = origTarget;

@@ -25,7 +25,10 @@ public class TutorialPlayerStickAI : MonoBehaviour {
 	}
 
 	void FixedUpdate () {
-		MaintainPositionAndRotation();
+		// A dropped stick is left to its Rigidbody until Grab.
+		if ( !mustReturn ) {
+			MaintainPositionAndRotation();
+		}
 	}
 
 	void LetGo () {
@@ -35,6 +38,7 @@ public class TutorialPlayerStickAI : MonoBehaviour {
 	}
 
 	void Grab () {
+		mustReturn = false;
 		transform.SetParent( origParent );
 		// Removes the Rigidbody that LetGo added.
 		Destroy( body.gameObject.GetComponent<Rigidbody>() );
