@@ -123,11 +123,7 @@ public class TutorialFightHands : MonoBehaviour
 		handAI.GetComponent<Collider>().enabled = true;
 		handAI.transform.GetChild(0).gameObject.SetActive(true);
 		
-		// Only a hand that was swapped for the fight hand takes its place.
-		if (transform.GetChild(0).gameObject.activeSelf)
-		{
-			handAI.transform.position = transform.position;
-		}
+		handAI.transform.position = transform.position;
 
 		GetComponent<Collider>().enabled = false;
 		transform.GetChild(0).gameObject.SetActive(false);
