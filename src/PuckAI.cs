@@ -237,8 +237,7 @@ public class PuckAI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The shot flies exactly at the aim spot, as in the tutorial twin, whose random scatter by distance
-	/// is computed but never used; it is not copied here.
+	/// The shot flies exactly at the aim spot; only the tutorial twin scatters shots from afar.
 	/// </summary>
 	public void PushToTarget ( Transform p_target, Player p_player ) {
 		// Speed is SHOOT_FORCE times power, plus at most 1 from the shooter's direction of motion.
