@@ -56,7 +56,6 @@ public class TutorialFightHands : MonoBehaviour
 				{
 					timer = 0;
 					isPunching = false;
-					canHit = false;
 				}
 				
 				continue;
