@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityStandardAssets.Utility;
 
 /// <summary>
-/// The prefabs of the match scene: the skater and the goalie that LoadPlayers instantiates (MATCH.md §3),
+/// The prefabs of the match scene: the skater and the goalie that LoadPlayers instantiates,
 /// the effects GameManager hands out, and the off-screen arrow.
 /// </summary>
 public static class MatchPrefabs
@@ -52,7 +52,7 @@ public static class MatchPrefabs
         capsule.height = 2.4f;
         capsule.center = new Vector3(0, 1.2f, 0);
         // Skates on the ice rub at 0.6 (the materials averaged): the faceoff glide of 7.5 u/s stops after
-        // about 4.5 units, near the slot (MATCH.md §6.2), while skating still reaches the speed caps.
+        // about 4.5 units, near the slot, while skating still reaches the speed caps.
         capsule.sharedMaterial = new PhysicMaterial("Skates") { dynamicFriction = 1f, staticFriction = 1f };
         player.body = body;
 

@@ -7,7 +7,7 @@ using UnityStandardAssets.Utility;
 /// <summary>
 /// Builds the match scene ("game"; "demo" is the same scene under another name): the rink with its
 /// goals, the puck, the controllers, GameManager, LoadPlayers with the player prefabs, the HUD, the
-/// statistics, the instant replay, the camera, the roaming nodes and the EventSystem (MATCH.md §3, §4).
+/// statistics, the instant replay, the camera, the roaming nodes and the EventSystem.
 /// </summary>
 public static class MatchScene
 {
@@ -26,7 +26,7 @@ public static class MatchScene
             Physics.IgnoreLayerCollision(0, LayerMask.NameToLayer(solid));
         }
         // LoadPlayers is made first so that its Start spawns the players before InstantReplayManager.Start
-        // takes its targets (MATCH.md §7 S7), and GameManager before the HUD so that GameManager.Start sets
+        // takes its targets, and GameManager before the HUD so that GameManager.Start sets
         // the demo's period length before GameHudManager.Start reads it.
         LoadPlayers loadPlayers = Build.Obj("LoadPlayers").AddComponent<LoadPlayers>();
         GameManager game = Build.Obj("GameManager").AddComponent<GameManager>();
