@@ -130,7 +130,7 @@ public class FightReplayTests : GameTest
     [Fact]
     public void AfterAGoalTheReplayRunsFromTheScorersCamerasUntilBothAreReady()
     {
-        // The goal comes about 4 s after recording began, before its ring of 5 s is full (S8).
+        // The goal comes about 4 s after recording began, before its ring of 5 s is full.
         Play(p_periodTime: 2);
         foreach (Player p in c2.playerTeam.teamList) p.body.position = new Vector3(36, 0, p.body.position.z);
         PuckAI.instance.Hold(c1);
