@@ -294,11 +294,11 @@ public class PreGameManager : MonoBehaviour
 			{
 				player2Selected++;
 
-				player2Selected = (int)Mathf.Repeat(player2Selected, 21);
+				player2Selected = (int)Mathf.Repeat(player2Selected, COLUMNS * ROWS);
 				if (player2Selected == player1Selected)
 				{
 					player2Selected++;
-					player2Selected = (int)Mathf.Repeat(player2Selected, 21);
+					player2Selected = (int)Mathf.Repeat(player2Selected, COLUMNS * ROWS);
 				}
 
 				UpdateHighlights(PlayerPrefs.ePlayer.PLAYER_TWO);
@@ -675,13 +675,13 @@ public class PreGameManager : MonoBehaviour
 
 		if (!hasSelectedP1)
 		{
-			player1Selected = Random.Range(0, 21);
+			player1Selected = Random.Range(0, COLUMNS * ROWS);
 
 			if (player2Selected != -1)
 			{
 				while (true)
 				{
-					player1Selected = Random.Range(0, 21);
+					player1Selected = Random.Range(0, COLUMNS * ROWS);
 
 					if (player1Selected != player2Selected)
 					{
@@ -698,7 +698,7 @@ public class PreGameManager : MonoBehaviour
 		{
 			while (true)
 			{
-				player2Selected = Random.Range(0, 21);
+				player2Selected = Random.Range(0, COLUMNS * ROWS);
 
 				if (player2Selected != player1Selected)
 				{
