@@ -777,9 +777,9 @@ public class PreGameManager : MonoBehaviour
 
 			// The log reads both texture names, so this material must exist with _MainTex and
 			// _LogoTex set. The statics keep both materials after this scene is unloaded.
-			var mat1 = Resources.Load("materials/jersey/player2chest") as Material;
-			Debug.Log("CHESTMATP2: " + mat1 + "____ " + mat1.GetTexture("_MainTex").name + "_" + mat1.GetTexture("_LogoTex").name);
-			player2ChestMaterial = mat1;
+			var chestMaterial = Resources.Load("materials/jersey/player2chest") as Material;
+			Debug.Log("CHESTMATP2: " + chestMaterial + "____ " + chestMaterial.GetTexture("_MainTex").name + "_" + chestMaterial.GetTexture("_LogoTex").name);
+			player2ChestMaterial = chestMaterial;
 
 			var mat2 = Resources.Load("materials/jersey/player2handshead") as Material;
 			player2HeadMaterial = mat2;
