@@ -781,8 +781,7 @@ public class PreGameManager : MonoBehaviour
 			Debug.Log("CHESTMATP2: " + chestMaterial + "____ " + chestMaterial.GetTexture("_MainTex").name + "_" + chestMaterial.GetTexture("_LogoTex").name);
 			player2ChestMaterial = chestMaterial;
 
-			var mat2 = Resources.Load("materials/jersey/player2handshead") as Material;
-			player2HeadMaterial = mat2;
+			player2HeadMaterial = Resources.Load("materials/jersey/player2handshead") as Material;
 
 			hasSelectedP2 = true;
 		}
