@@ -1386,9 +1386,9 @@ public class PreGameManager : MonoBehaviour
 		public eDirection direction;
 		public PlayerPrefs.ePlayer player;
 
-		public SelectDirection(eDirection p_dir, PlayerPrefs.ePlayer p_team)
+		public SelectDirection(eDirection p_dir, PlayerPrefs.ePlayer p_player)
 		{
-			player = p_team;
+			player = p_player;
 			direction = p_dir;
 			// Starts false, so no direction moves until its gate coroutine arms it.
 			canPress = false;
