@@ -86,10 +86,10 @@ public class PreGameManagerMultiplayer : MonoBehaviour
 
         ///Constructor.
         /// <param name="p_dir">The direction in which the player can move to.</param>
-        public SelectDirection(eDirection p_dir, PlayerPrefs.ePlayer p_team)
+        public SelectDirection(eDirection p_dir, PlayerPrefs.ePlayer p_player)
         {
             // canPress starts false, so no direction moves until AddDelayToControls sees a press.
-            player = p_team;
+            player = p_player;
             direction = p_dir;
             canPress = false;
         }
