@@ -294,11 +294,11 @@ public class PreGameManager : MonoBehaviour
 			{
 				player2Selected++;
 
-				player2Selected = (int)Mathf.Repeat(player2Selected, 21);
+				player2Selected = (int)Mathf.Repeat(player2Selected, COLUMNS * ROWS);
 				if (player2Selected == player1Selected)
 				{
 					player2Selected++;
-					player2Selected = (int)Mathf.Repeat(player2Selected, 21);
+					player2Selected = (int)Mathf.Repeat(player2Selected, COLUMNS * ROWS);
 				}
 
 				UpdateHighlights(PlayerPrefs.ePlayer.PLAYER_TWO);
@@ -675,13 +675,13 @@ public class PreGameManager : MonoBehaviour
 
 		if (!hasSelectedP1)
 		{
-			player1Selected = Random.Range(0, 21);
+			player1Selected = Random.Range(0, COLUMNS * ROWS);
 
 			if (player2Selected != -1)
 			{
 				while (true)
 				{
-					player1Selected = Random.Range(0, 21);
+					player1Selected = Random.Range(0, COLUMNS * ROWS);
 
 					if (player1Selected != player2Selected)
 					{
@@ -698,7 +698,7 @@ public class PreGameManager : MonoBehaviour
 		{
 			while (true)
 			{
-				player2Selected = Random.Range(0, 21);
+				player2Selected = Random.Range(0, COLUMNS * ROWS);
 
 				if (player2Selected != player1Selected)
 				{
@@ -777,12 +777,11 @@ public class PreGameManager : MonoBehaviour
 
 			// The log reads both texture names, so this material must exist with _MainTex and
 			// _LogoTex set. The statics keep both materials after this scene is unloaded.
-			var mat1 = Resources.Load("materials/jersey/player2chest") as Material;
-			Debug.Log("CHESTMATP2: " + mat1 + "____ " + mat1.GetTexture("_MainTex").name + "_" + mat1.GetTexture("_LogoTex").name);
-			player2ChestMaterial = mat1;
+			var chestMaterial = Resources.Load("materials/jersey/player2chest") as Material;
+			Debug.Log("CHESTMATP2: " + chestMaterial + "____ " + chestMaterial.GetTexture("_MainTex").name + "_" + chestMaterial.GetTexture("_LogoTex").name);
+			player2ChestMaterial = chestMaterial;
 
-			var mat2 = Resources.Load("materials/jersey/player2handshead") as Material;
-			player2HeadMaterial = mat2;
+			player2HeadMaterial = Resources.Load("materials/jersey/player2handshead") as Material;
 
 			hasSelectedP2 = true;
 		}
@@ -1387,9 +1386,9 @@ public class PreGameManager : MonoBehaviour
 		public eDirection direction;
 		public PlayerPrefs.ePlayer player;
 
-		public SelectDirection(eDirection p_dir, PlayerPrefs.ePlayer p_team)
+		public SelectDirection(eDirection p_dir, PlayerPrefs.ePlayer p_player)
 		{
-			player = p_team;
+			player = p_player;
 			direction = p_dir;
 			// Starts false, so no direction moves until its gate coroutine arms it.
 			canPress = false;
