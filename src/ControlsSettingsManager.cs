@@ -61,7 +61,7 @@ public class ControlsSettingsManager : MonoBehaviour
     /// Set lazily in Update by name. ReadyForInput dereferences it, so a rebind can only start
     /// after an Update has found an object named "EventSystem".
     /// </summary>
-    private GameObject evenSystemObj;
+    private GameObject eventSystemObj;
 
     /// <summary>
     /// These map each label to its action, so a label can be found by action when a swap moves a
@@ -224,7 +224,7 @@ public class ControlsSettingsManager : MonoBehaviour
         p_text.text = string.Empty;
 
         listenToInput = true;
-        evenSystemObj.SetActive(false);
+        eventSystemObj.SetActive(false);
     }
 
     public void ChangeKeyboardPass()
@@ -503,7 +503,7 @@ public class ControlsSettingsManager : MonoBehaviour
             }
         }
 
-        evenSystemObj.SetActive(true);
+        eventSystemObj.SetActive(true);
     }
 
     /// <summary>
@@ -829,9 +829,9 @@ public class ControlsSettingsManager : MonoBehaviour
     // Update is called once per frame
     private void Update()
     {
-        if (evenSystemObj == null)
+        if (eventSystemObj == null)
         {
-            evenSystemObj = GameObject.Find("EventSystem");
+            eventSystemObj = GameObject.Find("EventSystem");
         }
 
         if (listenToInput == true)
