@@ -577,8 +577,7 @@ public class CustomControlsManager
 			}
 			else
 			{
-				float axis = GetAxis(p_team, GameInput.eXboxAxis.HORIZONTAL);
-				return axis;
+				return (GetAxis (p_team, GameInput.eXboxAxis.HORIZONTAL));
 			}				
 		}
 		else
