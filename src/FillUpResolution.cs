@@ -288,16 +288,16 @@ public class FillUpResolution : MonoBehaviour {
 
         // Example: a button at localPosition.y -450 with height 80 gives top 410 and offset 210.
         float top = (-curButton.transform.localPosition.y) - curButton.rect.height / 2;
-        float aaa = top-200;
-        if(aaa<0) {
-            aaa = 0;
+        float offset = top-200;
+        if(offset<0) {
+            offset = 0;
         }
-        if (aaa > maxY - curButton.rect.height) {
-            aaa = maxY - curButton.rect.height;
+        if (offset > maxY - curButton.rect.height) {
+            offset = maxY - curButton.rect.height;
         }
 
 
-        contentHolder.anchoredPosition = new Vector2(contentHolder.anchoredPosition.x, aaa);
+        contentHolder.anchoredPosition = new Vector2(contentHolder.anchoredPosition.x, offset);
 
         
 
