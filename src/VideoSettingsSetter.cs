@@ -87,7 +87,7 @@ public class VideoSettingsSetter : MonoBehaviour
         SceneManager.sceneLoaded += SceneManager_sceneLoaded;
     }
 
-    private void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1)
+    private void SceneManager_sceneLoaded(Scene p_scene, LoadSceneMode p_mode)
     {
         SetCameraPostProcessing();
     }
