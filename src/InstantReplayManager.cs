@@ -37,7 +37,7 @@ public class InstantReplayManager : MonoBehaviour
 	List<RecordData> dataList;
 	int startIdx;
 	
-	PlayerTeam.eTeam p_teamWinner;
+	PlayerTeam.eTeam teamWinner;
 	
 	IEnumerator DoReplay() {
 		yield return new WaitForSeconds(6);
@@ -45,7 +45,7 @@ public class InstantReplayManager : MonoBehaviour
 		
 		// Each camera positions object needs at least three children.
 		for(int k=0; k<3; k++) {
-		if(p_teamWinner == PlayerTeam.eTeam.TEAM_1) {
+		if(teamWinner == PlayerTeam.eTeam.TEAM_1) {
 			camObj.transform.SetParent(cameraPositions1.transform.GetChild(k));
 		} else {
 			camObj.transform.SetParent(cameraPositions2.transform.GetChild(k));
@@ -68,7 +68,7 @@ public class InstantReplayManager : MonoBehaviour
 				dataList[startIdx % MAX_FRAMES].trans[i].localRotation = dataList[startIdx % MAX_FRAMES].rotations[i];
 			}
 		
-			int tmp = 0;
+			int heldSteps = 0;
 			for(int i=0; i<dataList.Count; i++) {
 				int sIdx = (int)Mathf.Repeat(startIdx + i, dataList.Count);
 			
@@ -91,9 +91,9 @@ public class InstantReplayManager : MonoBehaviour
 				// indices 238 to 249 take 36 steps.
 				if(i > dataList.Count * (0.95f)) {
 					i--;
-					tmp++;
-					if(tmp > 2) {
-						tmp = 0;
+					heldSteps++;
+					if(heldSteps > 2) {
+						heldSteps = 0;
 						i++;
 					}
 				}
@@ -259,6 +259,6 @@ public class InstantReplayManager : MonoBehaviour
 	}
 	
 	public void GoalReached(PlayerTeam.eTeam p_team) {
-		p_teamWinner = p_team;
+		teamWinner = p_team;
 	}
 }
