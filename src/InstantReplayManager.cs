@@ -187,8 +187,7 @@ public class InstantReplayManager : MonoBehaviour
 				startIdx++;
 			}
 			
-			int frame = idx % MAX_FRAMES;
-			dataList[frame] = data;
+			dataList[idx % MAX_FRAMES] = data;
 			
 			idx++;
 			
