@@ -148,8 +148,7 @@ public class GameHudManager : MonoBehaviour {
 		txtScorePlayer1.text = "" + GameManager.instance.score1;
 		txtScorePlayer2.text = "" + GameManager.instance.score2;
 
-		Sprite temp = Resources.Load<Sprite>("icons/" + PreGameManager.player1Selected);
-		imgTeamLogo1.sprite = temp;
+		imgTeamLogo1.sprite = Resources.Load<Sprite>("icons/" + PreGameManager.player1Selected);
 		imgTeamLogo2.sprite = Resources.Load<Sprite>("icons/" + PreGameManager.player2Selected);
 
 		pauseSoloHolder.SetActive(false);
