@@ -88,7 +88,7 @@ public class LoadPlayers : MonoBehaviour
 	void AssignMaterials(Player p_player) {
 		// The team enum is cast to PlayerPrefs.ePlayer, so their numeric values must match. This
 		// reads playerTeam.team, which Load sets only after all four are spawned.
-		PlayerPrefs.PlayerData p_data = PlayerPrefs.GetPlayerData(p_player.playerStats.type, (PlayerPrefs.ePlayer)p_player.playerTeam.team);
+		PlayerPrefs.PlayerData playerData = PlayerPrefs.GetPlayerData(p_player.playerStats.type, (PlayerPrefs.ePlayer)p_player.playerTeam.team);
 		
 		PlayerMaterialReference reference = p_player.GetComponent<PlayerMaterialReference>();
 		if(p_player.playerTeam.team == PlayerTeam.eTeam.TEAM_1) {
@@ -98,7 +98,7 @@ public class LoadPlayers : MonoBehaviour
 			reference.chestRenderer.material.SetTexture("_LogoTex", chestMatP1.GetTexture("_LogoTex"));
 			reference.chestRenderer.material.SetColor("_ColorNumber", chestMatP1.GetColor("_ColorNumber"));
 			// One number texture per skater; a missing asset gives null.
-			reference.chestRenderer.material.SetTexture("_NumberTex", Resources.Load("jersey/numbers/" + p_data.number) as Texture);
+			reference.chestRenderer.material.SetTexture("_NumberTex", Resources.Load("jersey/numbers/" + playerData.number) as Texture);
 			
 			reference.headRenderer.material = headHandsMatP1;
 			reference.handLeftRenderer.material = headHandsMatP1;
@@ -112,7 +112,7 @@ public class LoadPlayers : MonoBehaviour
 			reference.chestRenderer.material.SetTexture("_MainTex", chestMatP2.GetTexture("_MainTex"));
 			reference.chestRenderer.material.SetTexture("_LogoTex", chestMatP2.GetTexture("_LogoTex"));
 			reference.chestRenderer.material.SetColor("_ColorNumber", chestMatP2.GetColor("_ColorNumber"));
-			reference.chestRenderer.material.SetTexture("_NumberTex", Resources.Load("jersey/numbers/" + p_data.number) as Texture);
+			reference.chestRenderer.material.SetTexture("_NumberTex", Resources.Load("jersey/numbers/" + playerData.number) as Texture);
 			
 			reference.headRenderer.material = headHandsMatP2;
 			reference.handLeftRenderer.material = headHandsMatP2;
