@@ -427,15 +427,15 @@ public class GameManager : MonoBehaviour
 
         Camera.main.transform.position = new Vector3( 20.0f, 14.0f, -12.31004f );
 
-        bool isMulti = false;
+        bool isGuest = false;
         // In multiplayer, every client except the lobby owner sees the rink turned 180 degrees
         // about the vertical axis.
         if (MainManager.gameMode == MainManager.eGameMode.MULTIPLAYER && Steamworks.SteamUser.GetSteamID() != LobbyManager.instance.lobbyOwner)
         {
-            isMulti = true;
+            isGuest = true;
         }
 
-        if(isMulti)
+        if(isGuest)
         {
             Camera.main.transform.eulerAngles = new Vector3(Camera.main.transform.eulerAngles.x, 180.0f, Camera.main.transform.eulerAngles.z);
         }
