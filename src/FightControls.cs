@@ -49,18 +49,18 @@ public class FightControls : MonoBehaviour
 		{
 			yield return new WaitForFixedUpdate();
 			// Pauses 3 to 5 seconds between retreats.
-			yield return new WaitForSeconds(Random.Range(FIGHT_MOVE_SPEED, 5.0f));
+			yield return new WaitForSeconds(Random.Range(3.0f, 5.0f));
 			for (int i = 0; i < 1000; i++)
 			{
 				yield return new WaitForFixedUpdate();
-				Vector3 moveDirection = new Vector3(MOVE_SPEED, 0, 0) - currentFighter.body.position;
+				Vector3 moveDirection = new Vector3(20.0f, 0, 0) - currentFighter.body.position;
 				// For the first 101 steps the fighter heads toward the point (20, 0, 0). After
 				// that it steps straight away from the enemy at 3 units per second.
 				if(i > 100)
 				{
 					moveDirection = (currentFighter.body.position - enemy.body.position);
 				}
-				currentFighter.body.position += moveDirection.normalized * Time.deltaTime * 3.0f;
+				currentFighter.body.position += moveDirection.normalized * Time.deltaTime * FIGHT_MOVE_SPEED;
 				// The retreat ends once the gap passes 6 units or after 1000 fixed steps.
 				if(Vector3.Distance(currentFighter.body.position, enemy.body.position) > FIGHT_BREAK_OUT_DISTANCE)
 				{
@@ -102,11 +102,11 @@ public class FightControls : MonoBehaviour
 			yield return new WaitForFixedUpdate();
 			bool canExit = true;
 			// Settled means a squared speed of at most 3 for both fighters.
-			if(GameManager.instance.fighter1.body.velocity.sqrMagnitude > FIGHT_MOVE_SPEED)
+			if(GameManager.instance.fighter1.body.velocity.sqrMagnitude > 3.0f)
 			{
 				canExit = false;
 			}
-			else if(GameManager.instance.fighter2.body.velocity.sqrMagnitude > FIGHT_MOVE_SPEED)
+			else if(GameManager.instance.fighter2.body.velocity.sqrMagnitude > 3.0f)
 			{
 				canExit = false;
 			}
@@ -127,12 +127,12 @@ public class FightControls : MonoBehaviour
 		for (int i = 0; i < 1000; i++)
 		{
 			yield return new WaitForFixedUpdate();
-			Vector3 moveDirection = new Vector3(MOVE_SPEED, 0, 0) - currentFighter.body.position;
+			Vector3 moveDirection = new Vector3(20.0f, 0, 0) - currentFighter.body.position;
 			if(i > 100)
 			{
 				moveDirection = (currentFighter.body.position - enemy.body.position);
 			}
-			currentFighter.body.position += moveDirection.normalized * Time.deltaTime * 3.0f;
+			currentFighter.body.position += moveDirection.normalized * Time.deltaTime * FIGHT_MOVE_SPEED;
 			if(Vector3.Distance(currentFighter.body.position, enemy.body.position) > FIGHT_BREAK_OUT_DISTANCE)
 			{
 				break;
