@@ -211,7 +211,7 @@ public class PlayerActions : MonoBehaviour
 			if(player.playerStats.type != PlayerStats.eType.GOALIE)
 			{
 				// Keeps the passer from grabbing the puck straight back as it leaves.
-				StartCoroutine(DisableHoldingPuckForSeconds(player, 1f));
+				StartCoroutine(DisableHoldingPuckForSeconds(player, PASS_DISABLE_TIME));
 			}
 
 			if(player.isHoldingPuck)
@@ -491,7 +491,7 @@ public class PlayerActions : MonoBehaviour
 			SfxManager.instance.PlaySound(SfxManager.eSound.PUCK_SLAP2, PuckAI.instance.body.position);
 		}
 		// Keeps the shooter from catching its own shot as it leaves.
-		StartCoroutine(DisableHoldingPuckForSeconds(player, 1f));
+		StartCoroutine(DisableHoldingPuckForSeconds(player, PASS_DISABLE_TIME));
 		
 		StopAim();
 		PuckAI.instance.Release();
