@@ -158,8 +158,8 @@ public class PlayerActions : MonoBehaviour
 		PuckAI.instance.chargeEffectObj.SetActive(false);
 		PuckAI.instance.shootEffectObj.SetActive(false);
 
-		Vector3 v = PuckAI.instance.body.position;
-		Player pPlayer = null;
+		Vector3 puckPos = PuckAI.instance.body.position;
+		Player receiver = null;
 
 		foreach(Player p in player.playerTeam.teamList)
 		{
@@ -183,30 +183,30 @@ public class PlayerActions : MonoBehaviour
 				continue;
 			}
 
-			if(pPlayer == null)
+			if(receiver == null)
 			{
-				pPlayer = p;
+				receiver = p;
 			}
 			else
 			{
 				if(p_isNearPuck)
 				{
-					if(Vector3.Distance(p.body.position, v) < Vector3.Distance(pPlayer.body.position, v))
+					if(Vector3.Distance(p.body.position, puckPos) < Vector3.Distance(receiver.body.position, puckPos))
 					{
-						pPlayer = p;
+						receiver = p;
 					}
 				}
 				else
 				{
-					if(Vector3.Distance(p.body.position, v) > Vector3.Distance(pPlayer.body.position, v))
+					if(Vector3.Distance(p.body.position, puckPos) > Vector3.Distance(receiver.body.position, puckPos))
 					{
-						pPlayer = p;
+						receiver = p;
 					}
 				}
 			}
 		}		
 
-		if(pPlayer != null)
+		if(receiver != null)
 		{
 			if(player.playerStats.type != PlayerStats.eType.GOALIE)
 			{
@@ -227,24 +227,24 @@ public class PlayerActions : MonoBehaviour
 				}
 
 				PuckAI.instance.Release();
-				PuckAI.instance.PushToPlayer(pPlayer);	
+				PuckAI.instance.PushToPlayer(receiver);	
 				player.rotateForwardBody.LookAtTarget(PuckAI.instance.transform);
 				player.leftHand.SwooshStick();
 				player.rightHand.SwooshStick();
 
-				GameStats.instance.Pass(player, pPlayer);
+				GameStats.instance.Pass(player, receiver);
 			}
 			else
 			{
 				// A goalie sends the puck on even when not holding it.
 				if(player.playerStats.type == PlayerStats.eType.GOALIE)
 				{
-					PuckAI.instance.PushToPlayer(pPlayer);
+					PuckAI.instance.PushToPlayer(receiver);
 				}
 			}
 
 			// Control moves to the receiver whether or not a puck was actually passed.
-			player.controls.currentPlayer = pPlayer;
+			player.controls.currentPlayer = receiver;
 		}
 	}
 
