@@ -271,7 +271,7 @@ public class PathFinding : MonoBehaviour
     Transform GetNewTarget(List<PathData> p_list)
     {
         int i = 0;
-        int ii = (int)UnityEngine.Random.Range(0, p_list.Count);
+        int ii = UnityEngine.Random.Range(0, p_list.Count);
         while (i < p_list.Count)
         {
             // With Count 4, index 3 wraps to 0.
