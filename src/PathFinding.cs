@@ -197,14 +197,14 @@ public class PathFinding : MonoBehaviour
                 // This copy lets each node match at most once, so nodesHit holds no duplicates.
                 List<Transform> allNodes = new List<Transform>(player.avoidanceNodes);
                 List<Transform> nodesHit = new List<Transform>();
-                foreach (Transform transform in player.avoidanceNodes)
+                foreach (Transform avoidanceNode in player.avoidanceNodes)
                 {
                     // The node is moved to the body's layer only for this cast and is put back on
                     // its own layer before the next one.
-                    LayerMask mask = transform.gameObject.layer;
-                    transform.gameObject.layer = player.body.gameObject.layer;
+                    LayerMask mask = avoidanceNode.gameObject.layer;
+                    avoidanceNode.gameObject.layer = player.body.gameObject.layer;
                     RaycastHit hit;
-                    if(Physics.CapsuleCast(v1, v2, radius, (transform.position - owner.body.position).normalized, out hit, 100.0f, nodeMask.value))
+                    if(Physics.CapsuleCast(v1, v2, radius, (avoidanceNode.position - owner.body.position).normalized, out hit, 100.0f, nodeMask.value))
                     {
                         foreach (Transform node in allNodes)
                         {
@@ -218,23 +218,23 @@ public class PathFinding : MonoBehaviour
                             }
                         }
                     }
-                    transform.gameObject.layer = mask;
+                    avoidanceNode.gameObject.layer = mask;
                 }
 
                 // Picks the node nearest the target, not the owner. It stays null when no node was
                 // hit, which falls back to the target.
                 Transform closestNode = null;
-                foreach (Transform transform in nodesHit)
+                foreach (Transform node in nodesHit)
                 {
                     if(closestNode == null)
                     {
-                        closestNode = transform;
+                        closestNode = node;
                         continue;
                     }
 
-                    if(Vector3.Distance(transform.position, target.position) < Vector3.Distance(closestNode.position, target.position))
+                    if(Vector3.Distance(node.position, target.position) < Vector3.Distance(closestNode.position, target.position))
                     {
-                        closestNode = transform;
+                        closestNode = node;
                     }
                 }
 
@@ -271,23 +271,23 @@ public class PathFinding : MonoBehaviour
     Transform GetNewTarget(List<PathData> p_list)
     {
         int i = 0;
-        int ii = UnityEngine.Random.Range(0, p_list.Count);
+        int index = UnityEngine.Random.Range(0, p_list.Count);
         while (i < p_list.Count)
         {
             // With Count 4, index 3 wraps to 0.
-            ii = (int)Mathf.Repeat(ii + 1, p_list.Count);
+            index = (int)Mathf.Repeat(index + 1, p_list.Count);
 
             // The ray starts 1.1 units ahead of the body, but its direction is still taken from
             // the body position.
             Vector3 raycastStart = owner.body.position + owner.rotateForwardBody.target.forward * 1.1f;
-            Ray ray = new Ray(raycastStart, p_list[ii].transform.position - owner.body.position);
+            Ray ray = new Ray(raycastStart, p_list[index].transform.position - owner.body.position);
             RaycastHit hit;
             if (!Physics.Raycast(ray, out hit, 100.0f, nodeMask.value))
             {
                 // The timer restarts, so the target is dropped 3 seconds after the latest pick.
                 StopCoroutine("DoNotLinger");
                 StartCoroutine("DoNotLinger");
-                return p_list[ii].transform;
+                return p_list[index].transform;
             }
             i++;
         }
@@ -408,14 +408,14 @@ public class PathFinding : MonoBehaviour
             return (new Vector3(20.0f, 0.0f, 0.0f) - owner.body.position).normalized;
         }
 
-        Vector3 dir = target.position;
+        Vector3 dest = target.position;
         if (avoidanceTarget != null)
         {
-            dir = avoidanceTarget.position;
-            return (dir - owner.body.position).normalized;
+            dest = avoidanceTarget.position;
+            return (dest - owner.body.position).normalized;
         }
 
-        return (dir - owner.body.position).normalized;
+        return (dest - owner.body.position).normalized;
     }
 
     /// <summary>
