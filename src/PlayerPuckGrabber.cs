@@ -89,7 +89,7 @@ public class PlayerPuckGrabber : MonoBehaviour
 			return;
 		}
 
-        if(other.gameObject.layer == 8 &&
+        if(other.gameObject.layer == Layers.PUCK &&
            PuckAI.instance.owner == null)
         {
             // A goalie never takes a shot puck through this trigger. A skater hit by an opponent's

@@ -14,7 +14,7 @@ public class PuckFinder : MonoBehaviour
 	void Start ()
 	{
 		// Only colliders on layer 11 are tested.
-		mask = (1 << 11);
+		mask = (1 << Layers.WALLS);
 	}
 
 	void FixedUpdate()
