@@ -76,13 +76,13 @@ public class OffScreenIndicator : MonoBehaviour
         var origin = new Vector2(Screen.width, Screen.height) * 0.5f;    //Center of screen space
         var normal = (screenPos - origin).normalized;                   //Pos relative to origin, normalized to direction
 
-        var radius = Mathf.Atan2(normal.x, normal.y);              //y-up      (x>0 y>0 = 0, 180)
+        var angleRad = Mathf.Atan2(normal.x, normal.y);            //y-up      (x>0 y>0 = 0, 180)
                                                                     //z-forward (0, 180, 360 = 0, 180)
         //Multiply by inverse scale
         //This yields the distance from the "center" of the screen(taking into account directionality) to the edge minus the puffer.
-        var height = Mathf.Abs((origin.y - edgeBuffer) / Mathf.Cos(radius));     //Up/Down
+        var height = Mathf.Abs((origin.y - edgeBuffer) / Mathf.Cos(angleRad));     //Up/Down
 
-        var width = Mathf.Abs((origin.x - edgeBuffer) / Mathf.Cos(radius + Mathf.PI * 0.5f)); // Left/Right
+        var width = Mathf.Abs((origin.x - edgeBuffer) / Mathf.Cos(angleRad + Mathf.PI * 0.5f)); // Left/Right
 
         var dist = Mathf.Min(height, width);
 
@@ -108,10 +108,10 @@ public class OffScreenIndicator : MonoBehaviour
 					indicatorList[i].transform.GetChild(0).gameObject.SetActive(false);
 				}
 				
-				Vector3 path = Camera.main.WorldToScreenPoint(CalculateWorldPosition(Camera.main, player.body.transform.position));
+				Vector3 screenPos = Camera.main.WorldToScreenPoint(CalculateWorldPosition(Camera.main, player.body.transform.position));
 					
 				float angle = 0;
-				Vector3 screenPoint = ScreenPointEdgeClamp(path,  30, out angle);
+				Vector3 screenPoint = ScreenPointEdgeClamp(screenPos,  30, out angle);
 			
 				indicatorList[i].rectTransform.position = screenPoint;
 				indicatorList[i].rectTransform.rotation = Quaternion.Euler(0, 0, (angle * Mathf.Rad2Deg));
