@@ -326,7 +326,7 @@ public class TutorialPlayerActions : MonoBehaviour
 
         // At 10 heat the check starts a fight: heat resets for both players, and the push is at
         // full force with no fall. Below that each check adds one heat, except during the intro.
-        if (player2.playerStats.currentHeat >= 10)
+        if (player2.playerStats.currentHeat >= TutorialPlayerStats.HEAT_TO_START_FIGHT)
         {
             EnterFightMode(player2, player); 
             player.rotateForwardBody.LookAtTarget(player2.body.transform);
