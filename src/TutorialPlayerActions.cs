@@ -26,7 +26,7 @@ public class TutorialPlayerActions : MonoBehaviour
     /// </summary>
     private IEnumerator FallDownBody(Transform p_trans)
     {
-        float speed = BODY_CHECK_MIN_FORCE;
+        float speed = 10.0f;
         Quaternion origRot = Quaternion.Euler(0.0f, p_trans.eulerAngles.y, 0.0f);
 
         float angle = 0.0f;
