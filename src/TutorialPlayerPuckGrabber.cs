@@ -51,8 +51,8 @@ public class TutorialPlayerPuckGrabber : MonoBehaviour {
 
 	void OnTriggerEnter ( Collider other ) {
 
-		// Only objects on layer 8 are handled.
-		if ( other.gameObject.layer == 8 ) {
+		// Only objects on the puck layer are handled.
+		if ( other.gameObject.layer == Layers.PUCK ) {
 
 			if ( TutorialPuckAI.instance.owner == null ) {
 				if ( TutorialPuckAI.instance.isShooting ) {
