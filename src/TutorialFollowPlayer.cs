@@ -56,14 +56,14 @@ public class TutorialFollowPlayer : MonoBehaviour {
 
 		// Maps z from -42.93489 to 42.93489 onto a percent from 0 to 1. At z = 0, the percent is
 		// 0.5 and the offset is -12.31.
-		tempZpos += 42.93489f;
+		tempZpos += -MIN_POS_Z;
 
 		if (tempZpos == 0)
 		{
 			tempZpos = 0.001f;
 		}
 		
-		float percent = tempZpos / 85.869736f;
+		float percent = tempZpos / (MAX_POS_Z - MIN_POS_Z);
 		if (percent > 1)
 				{
 					percent = 1;
