@@ -218,34 +218,34 @@ public class TutorialFightHands : MonoBehaviour
 			return;
 		}
 
-        TutorialPlayer cPlayer = collision.gameObject.GetComponentInParent<TutorialPlayer>();
-        if (cPlayer != null)
+        TutorialPlayer hitPlayer = collision.gameObject.GetComponentInParent<TutorialPlayer>();
+        if (hitPlayer != null)
         {
-            if (cPlayer.playerTeam.team == handAI.owner.playerTeam.team)
+            if (hitPlayer.playerTeam.team == handAI.owner.playerTeam.team)
             {
                 return;
             }
         }
 		
-		if (cPlayer == GameManager.instance.fighter2)
+		if (hitPlayer == GameManager.instance.fighter2)
 		{
 			SfxManager.instance.PlaySound(SfxManager.eSound.PUNCH, transform.position);
 			Instantiate(GameManager.instance.hitEffect, transform.position, transform.rotation);
 
-			enemeyPlayer = cPlayer;
+			enemeyPlayer = hitPlayer;
 			// Restarting by name resets the head pop when a second hit lands during the first.
 			StopCoroutine("PopHead");
 			StartCoroutine("PopHead");
 
 			canHit = false;
 		}
-		else if(cPlayer == GameManager.instance.fighter1)
+		else if(hitPlayer == GameManager.instance.fighter1)
 		{
             SfxManager.instance.PlaySound(SfxManager.eSound.PUNCH, transform.position);
 
             Instantiate(GameManager.instance.hitEffect, transform.position, transform.rotation);
 
-			enemeyPlayer = cPlayer;
+			enemeyPlayer = hitPlayer;
 			StopCoroutine("PopHead");
 			StartCoroutine("PopHead");
 
