@@ -26,7 +26,7 @@ public class TutorialPlayerActions : MonoBehaviour
     /// </summary>
     private IEnumerator FallDownBody(Transform p_trans)
     {
-        float speed = BODY_CHECK_MIN_FORCE;
+        float speed = 10.0f;
         Quaternion origRot = Quaternion.Euler(0.0f, p_trans.eulerAngles.y, 0.0f);
 
         float angle = 0.0f;
@@ -326,7 +326,7 @@ public class TutorialPlayerActions : MonoBehaviour
 
         // At 10 heat the check starts a fight: heat resets for both players, and the push is at
         // full force with no fall. Below that each check adds one heat, except during the intro.
-        if (player2.playerStats.currentHeat >= 10)
+        if (player2.playerStats.currentHeat >= TutorialPlayerStats.HEAT_TO_START_FIGHT)
         {
             EnterFightMode(player2, player); 
             player.rotateForwardBody.LookAtTarget(player2.body.transform);
